@@ -1,0 +1,7 @@
+namespace Drarovex.MultiTerm.Wizard
+{
+	public interface ISettingsDialogHost
+	{
+		void ShowSettingsDialog();
+	}
+}

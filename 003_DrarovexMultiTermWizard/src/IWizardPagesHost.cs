@@ -1,0 +1,9 @@
+namespace Drarovex.MultiTerm.Wizard
+{
+	public interface IWizardPagesHost
+	{
+		WizardPageCollection Pages { get; }
+		void OnBeforeShow();
+		void OnAfterShow();
+	}
+}

@@ -1,0 +1,69 @@
+namespace Drarovex.MultiTerm.Client.Utility
+{
+	#region using
+
+	using System;
+    using System.Windows.Forms;
+	using System.Windows.Forms.Design;
+
+	#endregion
+
+	/// <summary>
+	/// Summary description for OpenFolderDialog.
+	/// </summary>
+	internal class OpenFolderDialog : FolderNameEditor
+	{
+		#region Fields (1)
+
+        /// <summary>
+        /// Derives from FolderNameEditor only to reach its protected FolderBrowser class and
+        /// InitializeDialog method.
+        /// </summary>
+        private FolderBrowser folderDialog;
+
+		#endregion Fields
+
+		#region Constructors (1)
+
+        public OpenFolderDialog()
+        {
+            folderDialog = new FolderBrowser();
+            Initialize();
+        }
+
+		#endregion Constructors
+
+		#region Methods (2)
+
+		// Public Methods (1)
+
+		public DialogResult ShowDialog()
+        {
+            return folderDialog.ShowDialog();
+        }
+
+		// Protected Methods (1)
+
+		protected void Initialize()
+        {
+            InitializeDialog(folderDialog);
+        }
+
+		#endregion Methods
+
+		#region Properties (1)
+
+		// Public Properties (1)
+
+		public String FolderPath
+        {
+            get 
+            {
+                // Meaningful only after ShowDialog has returned OK.
+                return folderDialog.DirectoryPath;
+            }
+        }
+
+		#endregion Properties
+    }
+}
