@@ -52,7 +52,7 @@ namespace Drarovex.MultiTerm.Conversion.Wizard
 			base.OnShow ();
 
 			// first page, don't allow back!
-			WizardController.EnableButtons(WizardButtons.BackButton,false);
+			WizardController.EnableButtons(WizardButtons.Back,false);
 		}
 
 		/// <summary>
