@@ -30,7 +30,7 @@ namespace Drarovex.MultiTerm.Conversion.Host
 			apiMain = new Main(pluginMgr["Drarovex.MultiTerm.Conversion.Api.IConversionPlugin"]);
 
 			// Create new with wizard
-			apiMain.CreateWithWizard(ProcessStyles.Block);
+			apiMain.CreateWithWizard(ProcessStyles.PerformProcess);
 		}
 
 		public void Dispose()

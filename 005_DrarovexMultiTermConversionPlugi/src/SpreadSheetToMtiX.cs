@@ -7,7 +7,8 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using System.Xml;
 
-using Drarovex.MultiTerm.Builders;
+using TermbaseDefinition = Drarovex.MultiTerm.Builders.TermbaseDefinition;
+using Entry = Drarovex.MultiTerm.Builders.Entry;
 using Drarovex.MultiTerm.Builders.Entry;
 using Drarovex.MultiTerm.Builders.TermbaseDefinition;
 using Drarovex.MultiTerm.Conversion.Api;

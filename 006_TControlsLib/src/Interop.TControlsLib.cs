@@ -20,6 +20,11 @@ namespace TControlsLib
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(2)]
         public virtual extern void Refresh();
+
+        public virtual extern event _IHtmlListEvents_OnSelectionChangedEventHandler OnSelectionChanged;
+        public virtual extern event _IHtmlListEvents_OnLClickEventHandler OnLClick;
+        public virtual extern event _IHtmlListEvents_OnRClickEventHandler OnRClick;
+        public virtual extern event _IHtmlListEvents_OnDblClickEventHandler OnDblClick;
     }
 
     [Guid("D0D15D37-EA2C-11D3-9483-00C04F68533C")]
@@ -354,11 +359,15 @@ namespace TControlsLib
             }
         }
 
+        event _ILangComboEvents_OnSelectionChangedEventHandler _ILangComboEvents_Event.OnSelectionChanged { add { add_OnSelectionChanged(value); } remove { remove_OnSelectionChanged(value); } }
+
         public void Dispose()
         {
-            // Runs the finalization cleanup now, and SuppressFinalize keeps the garbage collector
-            // from running it a second time.
-            Finalize();
+            // Disconnects every sink now, and SuppressFinalize keeps the garbage collector from
+            // finalizing the provider afterwards.
+            if (m_ConnectionPoint != null)
+                foreach (_ILangComboEvents_SinkHelper helper in m_aEventSinkHelpers)
+                    m_ConnectionPoint.Unadvise(helper.m_dwCookie);
             GC.SuppressFinalize(this);
         }
     }
@@ -680,9 +689,16 @@ namespace TControlsLib
             }
         }
 
+        event _IHtmlListEvents_OnDblClickEventHandler _IHtmlListEvents_Event.OnDblClick { add { add_OnDblClick(value); } remove { remove_OnDblClick(value); } }
+        event _IHtmlListEvents_OnRClickEventHandler _IHtmlListEvents_Event.OnRClick { add { add_OnRClick(value); } remove { remove_OnRClick(value); } }
+        event _IHtmlListEvents_OnLClickEventHandler _IHtmlListEvents_Event.OnLClick { add { add_OnLClick(value); } remove { remove_OnLClick(value); } }
+        event _IHtmlListEvents_OnSelectionChangedEventHandler _IHtmlListEvents_Event.OnSelectionChanged { add { add_OnSelectionChanged(value); } remove { remove_OnSelectionChanged(value); } }
+
         public void Dispose()
         {
-            Finalize();
+            if (m_ConnectionPoint != null)
+                foreach (_IHtmlListEvents_SinkHelper helper in m_aEventSinkHelpers)
+                    m_ConnectionPoint.Unadvise(helper.m_dwCookie);
             GC.SuppressFinalize(this);
         }
     }

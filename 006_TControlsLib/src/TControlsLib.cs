@@ -4,6 +4,7 @@ namespace TControlsLib
     using System.Runtime.CompilerServices;
     using System.Runtime.InteropServices;
     using System.Collections;
+    using System.Globalization;
 
     // enum mtLanguageSupport (B3023C62-E2E6-11D3-916B-00C04F685342)
     [Guid("B3023C62-E2E6-11D3-916B-00C04F685342")]
@@ -184,55 +185,102 @@ namespace TControlsLib
     }
 
     /// <summary>
-    /// The Guid is the CLSID used when the class is created with new. Each extern member must
-    /// mirror ILcidConverter exactly.
+    /// There is no COM here to create the control library's converter, so this class computes each
+    /// answer from System.Globalization.CultureInfo: an ISO abbreviation is the culture name upper-cased
+    /// ("DE-DE", "FR"), a code page is the culture's ANSI code page, and the primary and sub-language
+    /// are the low 10 and the next 6 bits of the LCID. Members keep ILcidConverter's signatures and DispIds.
     /// </summary>
-    [ComImport]
     [ClassInterface((short)0)]
-    [TypeLibType((short)2)]
     [Guid("3828F1F8-E56C-11D3-916C-00C04F685342")]
     public class LcidConverterClass : ILcidConverter, LcidConverter
     {
-        [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(1)]
-        [return: MarshalAs(UnmanagedType.BStr)]
-        public virtual extern string IsoAbbreviationFromLcid([In] int Lcid);
+        public virtual string IsoAbbreviationFromLcid([In] int Lcid)
+        {
+            return new CultureInfo(Lcid).Name.ToUpper(CultureInfo.InvariantCulture);
+        }
 
-        [MethodImpl(MethodImplOptions.InternalCall)]
+        /// <summary>
+        /// An abbreviation that names no culture, such as "EN-EN", falls back to its primary
+        /// language ("EN").
+        /// </summary>
         [DispId(2)]
-        public virtual extern int LcidFromIsoAbbreviation([In, MarshalAs(UnmanagedType.BStr)] string Abbr);
+        public virtual int LcidFromIsoAbbreviation([In, MarshalAs(UnmanagedType.BStr)] string Abbr)
+        {
+            if (!IsValidIsoAbbreviation(Abbr) && Abbr.IndexOf('-') > 0)
+                Abbr = Abbr.Substring(0, Abbr.IndexOf('-'));
+            return new CultureInfo(Abbr).LCID;
+        }
 
-        [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(3)]
-        public virtual extern int LcidFromPrimarySub([In] mtPrimaryLanguage PrimaryLang, [In] mtSubLanguage SubLang);
+        public virtual int LcidFromPrimarySub([In] mtPrimaryLanguage PrimaryLang, [In] mtSubLanguage SubLang)
+        {
+            int sub = SubLang <= mtSubLanguage.mtSubLangSysDefault ? (int)SubLang : SubLanguages(PrimaryLang).IndexOf(SubLang) + 1;
+            return (sub << 10) | (int)PrimaryLang;
+        }
 
-        [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(4)]
-        public virtual extern mtPrimaryLanguage PrimaryFromLcid([In] int Lcid);
+        public virtual mtPrimaryLanguage PrimaryFromLcid([In] int Lcid)
+        {
+            return (mtPrimaryLanguage)(Lcid & 0x3FF);
+        }
 
-        [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(5)]
-        public virtual extern mtSubLanguage SubFromLcid([In] int Lcid);
+        public virtual mtSubLanguage SubFromLcid([In] int Lcid)
+        {
+            int sub = (Lcid & 0xFFFF) >> 10;
+            ArrayList subLanguages = SubLanguages(PrimaryFromLcid(Lcid));
+            return (sub > 0 && sub <= subLanguages.Count) ? (mtSubLanguage)subLanguages[sub - 1] : mtSubLanguage.mtSubLangNeutral;
+        }
 
-        [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(6)]
-        public virtual extern bool IsValidLcid([In] int Lcid);
+        public virtual bool IsValidLcid([In] int Lcid)
+        {
+            try { return new CultureInfo(Lcid) != null; }
+            catch (ArgumentException) { return false; }
+        }
 
-        [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(7)]
-        public virtual extern bool IsValidIsoAbbreviation([In, MarshalAs(UnmanagedType.BStr)] string Abbr);
+        public virtual bool IsValidIsoAbbreviation([In, MarshalAs(UnmanagedType.BStr)] string Abbr)
+        {
+            try { return new CultureInfo(Abbr) != null; }
+            catch (ArgumentException) { return false; }
+        }
 
-        [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(8)]
-        public virtual extern bool IsSameLanguage([In] int Lcid1, [In] int Lcid2);
+        public virtual bool IsSameLanguage([In] int Lcid1, [In] int Lcid2)
+        {
+            return (Lcid1 & 0xFFFF) == (Lcid2 & 0xFFFF);
+        }
 
-        [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(9)]
-        public virtual extern bool IsSamePrimaryLanguage([In] int Lcid1, [In] int Lcid2);
+        public virtual bool IsSamePrimaryLanguage([In] int Lcid1, [In] int Lcid2)
+        {
+            return (Lcid1 & 0x3FF) == (Lcid2 & 0x3FF);
+        }
 
-        [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(10)]
-        public virtual extern int CodepageFromLcid([In] int Lcid);
+        public virtual int CodepageFromLcid([In] int Lcid)
+        {
+            return new CultureInfo(Lcid).TextInfo.ANSICodePage;
+        }
+
+        /// <summary>
+        /// The sub-languages of a primary language are the mtSubLanguage members named after it
+        /// (mtLangGerman: mtSubLangGerman, mtSubLangGermanSwiss, ...), in the order of their
+        /// Windows numbers, which start at 1.
+        /// </summary>
+        private static ArrayList SubLanguages(mtPrimaryLanguage primary)
+        {
+            ArrayList subLanguages = new ArrayList();
+            if (!Enum.IsDefined(typeof(mtPrimaryLanguage), primary))
+                return subLanguages;
+            string name = "mtSubLang" + primary.ToString().Substring("mtLang".Length);
+            foreach (mtSubLanguage sub in Enum.GetValues(typeof(mtSubLanguage)))
+                if (sub > mtSubLanguage.mtSubLangSysDefault && sub.ToString().StartsWith(name))
+                    subLanguages.Add(sub);
+            return subLanguages;
+        }
     }
 
     /// <summary>
@@ -303,6 +351,8 @@ namespace TControlsLib
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(13)]
         public virtual extern void RemoveLanguage([MarshalAs(UnmanagedType.Interface)] Language Lang);
+
+        public virtual extern event _ILangComboEvents_OnSelectionChangedEventHandler OnSelectionChanged;
     }
 
     [ComImport]

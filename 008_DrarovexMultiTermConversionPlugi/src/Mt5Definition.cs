@@ -2,7 +2,6 @@ using System;
 
 using Drarovex.MultiTerm.Utility;
 using Drarovex.MultiTerm.Builders;
-using Drarovex.MultiTerm.Builders.Database;
 using Drarovex.MultiTerm.Builders.TermbaseDefinition;
 
 namespace Drarovex.MultiTerm.Conversion.Plugins.Mt5

@@ -385,17 +385,17 @@ namespace Drarovex.MultiTerm.Conversion.Plugins.Mt5
 
 			ReadTag(line, out name, out type, out tagValue);
 			
-			if (field.Type == HistoryFieldTypes.CD)
+			if (field.Type == HistoryFieldTypes.CreationDate)
 			{
 				XmlElement xmlCreationTransacGrp = GetTransacGrp(xmlParent, true);
 				SetTransacDate(xmlCreationTransacGrp, tagValue);
 			}
-			else if (field.Type == HistoryFieldTypes.CE)
+			else if (field.Type == HistoryFieldTypes.CreationUser)
 			{
 				XmlElement xmlCreationTransacGrp = GetTransacGrp(xmlParent, true);
 				SetTransacUser(xmlCreationTransacGrp, tagValue);
 			}
-			else if (field.Type == HistoryFieldTypes.ChD)
+			else if (field.Type == HistoryFieldTypes.ModificationDate)
 			{
 				XmlElement xmlCreationTransacGrp = GetTransacGrp(xmlParent, true);
 				XmlElement xmlModificationTransacGrp = GetTransacGrp(xmlParent, false);

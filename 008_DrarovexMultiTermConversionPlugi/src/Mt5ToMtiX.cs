@@ -10,6 +10,8 @@ using Drarovex.MultiTerm.Conversion.Plugins.Mt5.Gui;
 using Drarovex.MultiTerm.Plugins;
 using Drarovex.MultiTerm.Utility;
 using Drarovex.MultiTerm.Wizard;
+using Builder = Drarovex.MultiTerm.Builders.TermbaseDefinition.Builder;
+using Entry = Drarovex.MultiTerm.Builders.Entry;
 
 namespace Drarovex.MultiTerm.Conversion.Plugins.Mt5
 {
@@ -17,7 +19,7 @@ namespace Drarovex.MultiTerm.Conversion.Plugins.Mt5
 	/// From Mt5 to MtiXml-Plugin Class
 	/// </summary>
 	[Guid("AF17F918-51C6-4aab-82A3-ED36C7EFE679")]
-	public class Mt5ToMtiX : IOtherToMtiX
+	public class Mt5ToMtiX : IOtherToMtiX, IConversionPlugin, IWizardPagesHost
 	{
 		private ActionProgressHandler	eventDelegate;
 		private ConversionDefinition	conversionDefinition;
@@ -80,7 +82,8 @@ namespace Drarovex.MultiTerm.Conversion.Plugins.Mt5
 				// For an output file "C:\out\terms.xml", pictures go to "C:\out\media_terms\".
 				mediaFolder = outputFile.DirectoryName+"\\media_"+outputFile.Name.Replace( outputFile.Extension, "" )+"\\";
 
-				this.ArrangeFields();
+				// Manual mode keeps the levels that the Definition page built.
+				if ( !definition.Manual ) this.ArrangeFields();
 
 				try 
 				{
@@ -447,7 +450,7 @@ namespace Drarovex.MultiTerm.Conversion.Plugins.Mt5
 					else
 					{
 						DescriptiveField field = new DescriptiveField( xmlChild.GetAttribute( "value" ) );
-						field.Type = FieldTypes.Combo;
+						field.Type = FieldTypes.Picklist;
 						this.DefinitionBuilder.DescriptiveFields.Add( field );
 						currentField = field;
 					}
@@ -462,7 +465,7 @@ namespace Drarovex.MultiTerm.Conversion.Plugins.Mt5
 
 			//--- Create media Field manually
 			DescriptiveField mediaField = new DescriptiveField( "Graphic" );
-			mediaField.Type = FieldTypes.Media;
+			mediaField.Type = FieldTypes.MultimediaFile;
 			this.DefinitionBuilder.DescriptiveFields.Add( mediaField );
 		}
 		//-------------------------------------------------

@@ -105,7 +105,7 @@ namespace Drarovex.MultiTerm.Client
 			}
 
 			// Any other sort value leaves conceptIds null, so MoveNext returns false.
-			if (this.sort == EntrySortType.AlphabeticallySource)
+			if (this.sort == EntrySortType.ByTerm)
 			{
 				// If no index is set, the source index is used and kept for later batches.
 				if (this.index == null)

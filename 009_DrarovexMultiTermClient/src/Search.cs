@@ -63,7 +63,7 @@ namespace Drarovex.MultiTerm.Client
 		public HitTerms Execute()
 		{
 			// Matches only the exact Termbase type; any other parent is cast to Termbases.
-			if (parent.GetType() == Type.GetType("Drarovex.MultiTerm.Client.Termbase"))
+			if (parent.GetType() == System.Type.GetType("Drarovex.MultiTerm.Client.Termbase"))
 				termbaseList = new Termbase[] {(Termbase)parent};
 			else
 				termbaseList = ((Termbases) parent).Items;

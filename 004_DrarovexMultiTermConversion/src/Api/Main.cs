@@ -129,10 +129,10 @@ namespace Drarovex.MultiTerm.Conversion.Api
         public void EditWithWizard( ConversionDefinition definition, ProcessStyles processStyle )
         {
             ConversionWizard wizard = new ConversionWizard();
-            wizard.Init();
             wizard.Definition = definition;
             wizard.ProcessHost = this;
             this.processStyle = processStyle;
+            wizard.Init();
 
             // Restored only on Cancel; any other result keeps whatever the wizard left in Content.
             XmlDocument originalDefintion = definition.Content;
@@ -154,12 +154,12 @@ namespace Drarovex.MultiTerm.Conversion.Api
         public void ProcessWithWizard( ConversionDefinition definition )
         {
             ConversionWizard wizard = new ConversionWizard();
-            wizard.Init();
             wizard.Definition = definition;
             wizard.ProcessHost = this;
             // Overwrites the style set by Create or Edit; this host stays PerformProcessOnly after
             // the call.
             this.processStyle = ProcessStyles.PerformProcessOnly;
+            wizard.Init();
 
             wizard.ShowWizard();
 

@@ -364,7 +364,7 @@ namespace Drarovex.MultiTerm.Conversion.Plugins.SpreadSheet.Gui
 			parent.Definition.Locales.Clear();
 			axLangCombo1.Clear();
 
-			axLangCombo1.AddAllSystemLanguages(TControlsLib.mtLanguageSupport.mtAllLanguages, sublangsCheck.Checked);
+			axLangCombo1.AddAllSystemLanguages(TControlsLib.mtLanguageSupport.mtAllKnownLanguages, sublangsCheck.Checked);
 
 			TControlsLib.LcidConverter lcidConverter = new TControlsLib.LcidConverterClass();
 			foreach (TControlsLib.Language language in axLangCombo1.Languages )

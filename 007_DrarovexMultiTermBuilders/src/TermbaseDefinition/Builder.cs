@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Xml;
 
 namespace Drarovex.MultiTerm.Builders.TermbaseDefinition
@@ -37,6 +38,29 @@ namespace Drarovex.MultiTerm.Builders.TermbaseDefinition
 			catch
 			{
 				return fieldLabel;
+			}
+		}
+
+		/// <summary>
+		/// The inverse of RemoveDuplicateMarks, in place: every label that occurs more than once
+		/// becomes "L #1", "L #2", ... in array order; a label that occurs once stays as it is.
+		/// Labels are compared exactly, as RemoveDuplicateMarks' callers compare them.
+		/// </summary>
+		public static void MakeDuplicateMarks(string[] labels)
+		{
+			Hashtable counts = new Hashtable();
+			foreach (string label in labels)
+				counts[label] = (counts.Contains(label) ? (int)counts[label] : 0) + 1;
+
+			Hashtable numbers = new Hashtable();
+			for (int i = 0; i < labels.Length; i++)
+			{
+				if ((int)counts[labels[i]] > 1)
+				{
+					int number = (numbers.Contains(labels[i]) ? (int)numbers[labels[i]] : 0) + 1;
+					numbers[labels[i]] = number;
+					labels[i] = labels[i] + " #" + number.ToString();
+				}
 			}
 		}
 

@@ -8,7 +8,6 @@ using Drarovex.MultiTerm.Builders;
 using Drarovex.MultiTerm.Builders.TermbaseDefinition;
 using Drarovex.MultiTerm.Wizard;
 using Drarovex.MultiTerm.Utility;
-using Drarovex.MultiTerm.Builders.Database;
 
 namespace Drarovex.MultiTerm.Conversion.Plugins.Mt5.Gui
 {

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using Drarovex.MultiTerm.Wizard;
 using Drarovex.MultiTerm.Utility;
 using Drarovex.MultiTerm.Builders;
+using TermbaseDefinition = Drarovex.MultiTerm.Builders.TermbaseDefinition;
 
 namespace Drarovex.MultiTerm.Conversion.Plugins.Mt5.Gui
 {
@@ -394,7 +395,7 @@ namespace Drarovex.MultiTerm.Conversion.Plugins.Mt5.Gui
 				
 			axLangCombo1.Clear();
 			// The checkbox decides whether sub-languages are listed as well.
-			axLangCombo1.AddAllSystemLanguages(TControlsLib.mtLanguageSupport.mtsAll, sublangsCheck.Checked);
+			axLangCombo1.AddAllSystemLanguages(TControlsLib.mtLanguageSupport.mtAllKnownLanguages, sublangsCheck.Checked);
 			
 			TControlsLib.ILcidConverter lcidConverter = new TControlsLib.LcidConverterClass();
 				

@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using Drarovex.MultiTerm.Wizard;
 using Drarovex.MultiTerm.Utility;
 using Drarovex.MultiTerm.Builders;
+using TermbaseDefinition = Drarovex.MultiTerm.Builders.TermbaseDefinition;
 
 
 
