@@ -32,6 +32,7 @@ namespace Drarovex.MultiTerm.Conversion.Plugins.SpreadSheet
 			if (reader == null)
 			{
 				this.reader = new CsvReader(ConversionDefinition.InputFileName);
+				SetReaderSettings(false);
 				return;
 			}
 			
@@ -39,9 +40,24 @@ namespace Drarovex.MultiTerm.Conversion.Plugins.SpreadSheet
 			{
 				reader.Close();
 				reader = new CsvReader(ConversionDefinition.InputFileName);
+				SetReaderSettings(false);
                 isDirtyHeader = true;
                 isDirtyDefinition = true;
             }
+		}
+
+		/// <summary>
+		/// Hands the definition's delimiter settings to the reader. Changed settings make the
+		/// Header page read the header line again when it shows next.
+		/// </summary>
+		internal void SetReaderSettings(bool changed)
+		{
+			CsvReader csvReader = (CsvReader)reader;
+			CsvDefinition csvDefinition = (CsvDefinition)Definition;
+			csvReader.Separator = csvDefinition.Separators;
+			csvReader.ColumnCount = csvDefinition.ColumnCount;
+			csvReader.ConsecutiveAsOne = csvDefinition.ConsecutiveAsOne;
+			isDirtyHeader = isDirtyHeader || changed;
 		}
 
 		public override ISpreadSheetReader Reader

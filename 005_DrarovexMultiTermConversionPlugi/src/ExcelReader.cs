@@ -42,10 +42,10 @@ namespace Drarovex.MultiTerm.Conversion.Plugins.SpreadSheet
 			// The workbook is closed without saving. Each COM reference is released so the
 			// application instance is not kept alive.
 			workbook.Close(false, Missing.Value, Missing.Value);
-			Marshal.ReleaseComObject(reader);
-			Marshal.ReleaseComObject(workbook);
+			if (Marshal.IsComObject(reader)) Marshal.ReleaseComObject(reader);
+			if (Marshal.IsComObject(workbook)) Marshal.ReleaseComObject(workbook);
 			// Release, otherwise the next call of our own function will have troubles...
-			Marshal.ReleaseComObject (excelApp);
+			if (Marshal.IsComObject(excelApp)) Marshal.ReleaseComObject(excelApp);
 		}
 
 		/// <summary>
@@ -88,7 +88,7 @@ namespace Drarovex.MultiTerm.Conversion.Plugins.SpreadSheet
 			//end of file
 			Excel.Range wk = reader.Rows;			
 			int count = wk.Count;
-			Marshal.ReleaseComObject(wk);			
+			if (Marshal.IsComObject(wk)) Marshal.ReleaseComObject(wk);			
 			// rowIndex is 1-based within the used range, so it passes the last row at count+1.
 			if (rowIndex == count+1 ) 
 				return null;
@@ -99,7 +99,7 @@ namespace Drarovex.MultiTerm.Conversion.Plugins.SpreadSheet
 			ArrayList tmp = new ArrayList();
 			
 			int wkColumnCount = columnCount != -1 ? columnCount : wk.Count;
-			Marshal.ReleaseComObject (wk);
+			if (Marshal.IsComObject(wk)) Marshal.ReleaseComObject(wk);
 			
 			
 			for (int i = 1 ; i <= wkColumnCount ; i++) 
@@ -120,8 +120,8 @@ namespace Drarovex.MultiTerm.Conversion.Plugins.SpreadSheet
 					break;
 				
 				tmp.Add(term);
-				Marshal.ReleaseComObject(col);
-				Marshal.ReleaseComObject(cells);
+				if (Marshal.IsComObject(col)) Marshal.ReleaseComObject(col);
+				if (Marshal.IsComObject(cells)) Marshal.ReleaseComObject(cells);
 			}
 			rowIndex++;
 			// can only return string[] if not dimensified...(ArrayList does not...)
@@ -189,13 +189,13 @@ namespace Drarovex.MultiTerm.Conversion.Plugins.SpreadSheet
 					workbook = wbs.Open(fileName,missing, missing, missing,missing, missing, missing, missing, missing, missing, missing, missing, missing, missing,missing);
 				else
 					workbook = wbs._Open(fileName,missing, missing, missing,missing, missing, missing, missing, missing, missing, missing, missing, missing);
-				Marshal.ReleaseComObject(wbs);
+				if (Marshal.IsComObject(wbs)) Marshal.ReleaseComObject(wbs);
 				Sheets sheets = workbook.Worksheets;
 				// Only the first worksheet is read.
 				Excel.Worksheet wks = (Excel.Worksheet)sheets[1];
 				reader = wks.UsedRange;
-				Marshal.ReleaseComObject (wks);
-				Marshal.ReleaseComObject (sheets);
+				if (Marshal.IsComObject(wks)) Marshal.ReleaseComObject(wks);
+				if (Marshal.IsComObject(sheets)) Marshal.ReleaseComObject(sheets);
 			}
 			catch (Exception ) 
 			{}

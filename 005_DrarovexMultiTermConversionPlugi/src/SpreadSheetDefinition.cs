@@ -230,6 +230,9 @@ namespace Drarovex.MultiTerm.Conversion.Plugins.SpreadSheet
 				if(df==null)
 				{
 					df = new DescriptiveField(builder.DescriptiveFields[fieldTag]);
+					// Shares the definition builder's picklist, so the values met in the data reach
+					// the termbase definition.
+					df.PicklistValues = builder.DescriptiveFields[fieldTag].PicklistValues;
 					target.Add(df);
 				}
 				

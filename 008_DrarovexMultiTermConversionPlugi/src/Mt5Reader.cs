@@ -134,8 +134,8 @@ namespace Drarovex.MultiTerm.Conversion.Plugins.Mt5
 			spForm = new SmallProgressForm();
 
 			// Source file, definition file and output path go to the tool as a single
-			// comma-separated argument string.
-			preConversionProcess = Process.Start(executableString, fileName+","+mdxFile+","+txtFileName);
+			// comma-separated argument, quoted so that blanks and backslashes reach it unchanged.
+			preConversionProcess = Process.Start(executableString, "\""+fileName+","+mdxFile+","+txtFileName+"\"");
 
 			Thread newThread = new Thread(new ThreadStart(ProgressThreadFunc));
 			newThread.IsBackground = true;

@@ -94,7 +94,7 @@ namespace Drarovex.MultiTerm.Client
 			
 			set 
 			{ 
-				// Only a changed expression restarts from the first page. Assigning the same value
+				// Only a changed expression (or Type) restarts from the first page. Assigning the same value
 				// keeps paging with SearchNext or SearchPrevious.
 				if (expression != value)
 				{
@@ -125,7 +125,7 @@ namespace Drarovex.MultiTerm.Client
 		public SearchType Type
 		{
 			get { return searchType; }	
-			set { searchType = value; }
+			set { newSearch = newSearch || searchType != value; searchType = value; }
 		}
 	
 		// The search method to be used
@@ -197,7 +197,7 @@ namespace Drarovex.MultiTerm.Client
 					int found = 0;
 					// Fills the lastTerm and lastEntryId cursor used by later SearchNext and
 					// SearchPrevious calls.
-					hitList = termbase.TermbaseConnector.Search(termbase.SourceIndex.Label, searchExp, 0, maxHits, termbase.SourceIndex.Label, termbase.TargetIndex.Label, ref found, ref lastTerm, ref lastEntryId);
+					hitList = termbase.TermbaseConnector.Search(termbase.SourceIndex.Label, searchExp, searchType == SearchType.Exact ? 1 : 0, maxHits, termbase.SourceIndex.Label, termbase.TargetIndex.Label, ref found, ref lastTerm, ref lastEntryId);
 				}
 				else if (direction == SearchDirection.Down)
 				{
@@ -278,8 +278,9 @@ namespace Drarovex.MultiTerm.Client
 				
 				
 			}
-			// One sort over the hits of all termbases together.
+			// One sort over the hits of all termbases together. The next Execute pages on.
 			hits.SortResult();
+			newSearch = false;
 			return hits;
 		}
 

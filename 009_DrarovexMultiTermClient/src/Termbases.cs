@@ -309,8 +309,9 @@ namespace Drarovex.MultiTerm.Client
 		private void GetDefinitionFromObject(XmlDocument xmlObject, out string result)
 		{
 			// Only the nested "Schema/Schema" element is passed to the server. A definition
-			// without it throws NullReferenceException.
-			result = xmlObject.DocumentElement.SelectSingleNode("Schema/Schema").OuterXml;
+			// without it (the conversion wizard's .xdt has an empty Schema) is passed whole.
+			XmlNode schema = xmlObject.DocumentElement.SelectSingleNode("Schema/Schema");
+			result = (schema != null ? schema : xmlObject.DocumentElement).OuterXml;
 		}
 
 		/// <summary>

@@ -67,7 +67,8 @@ namespace Excel
 					while (reader.Read())
 					{
 						object[] row = new object[reader.FieldCount];
-						reader.GetValues(row);
+						for (int column = 0; column < row.Length; column++)
+							row[column] = reader.GetValue(column);
 						rows.Add(row);
 					}
 					worksheets.Add(new Worksheet(rows));

@@ -1,25 +1,36 @@
 // Stand-in for the terminology server's COM interop (Drarovex.Interop.*), which cannot be had
-// here: the termbase definition kept in a termbase's catalog (object id -2). The rest of the
-// catalog is in Catalog.cs.
+// here: the termbase definition kept in a termbase's catalog (object id -2), stored as the
+// <definition> of the termbase document (Store.cs). The rest of the catalog is in Catalog.cs.
 
 using System;
+using System.Xml;
 
 namespace Drarovex.Interop.MtServerConnector
 {
 	internal partial class CatalogServerConnectorClass
 	{
+		/// <summary>The termbase whose catalog this is.</summary>
+		internal TermbaseConnectorClass Termbase;
+
+		internal CatalogServerConnectorClass(TermbaseConnectorClass termbase)
+		{
+			Termbase = termbase;
+		}
+
 		/// <summary>
 		/// PutObjectXMLRepresentation with object id -2: the whole definition document.
 		/// </summary>
 		private void PutDefinition(int user, string xml)
 		{
-			throw new NotImplementedException(); // TODO(issue 6)
+			Drarovex.Interop.MtCatalog.MTCatalogClass.StoreDefinition(Termbase, xml);
 		}
 	}
 }
 
 namespace Drarovex.Interop.MtCatalog
 {
+	using Drarovex.Interop.MtServerConnector;
+
 	public partial class MTCatalogClass
 	{
 		/// <summary>
@@ -27,12 +38,25 @@ namespace Drarovex.Interop.MtCatalog
 		/// </summary>
 		public string GetTBDefinition()
 		{
-			throw new NotImplementedException(); // TODO(issue 6)
+			XmlElement definition = ((TermbaseConnectorClass)termbaseConnector).DefinitionObject();
+			return definition == null ? "<Output/>" : definition.OuterXml;
 		}
 
 		public void SetTBDefinition(string definition)
 		{
-			throw new NotImplementedException(); // TODO(issue 6)
+			StoreDefinition((TermbaseConnectorClass)termbaseConnector, definition);
+		}
+
+		internal static void StoreDefinition(TermbaseConnectorClass termbase, string xml)
+		{
+			XmlDocument definition = new XmlDocument();
+			definition.LoadXml(xml);
+			XmlElement stored = termbase.Data.DocumentElement["definition"];
+			if (stored == null)
+				stored = (XmlElement)termbase.Data.DocumentElement.AppendChild(termbase.Data.CreateElement("definition"));
+			stored.RemoveAll();
+			stored.AppendChild(termbase.Data.ImportNode(definition.DocumentElement, true));
+			termbase.Save();
 		}
 	}
 }

@@ -1,8 +1,15 @@
 // Stand-in for the terminology server's COM interop (Drarovex.Interop.*), which cannot be had
 // here: the object editing wizards (export, import, filter, input model, layout). They hand back
-// what they were given; the termbase definition wizard is in DefinitionWizard.cs.
+// what they were given, except that the import and export wizards, run for execution, move the
+// entries between the termbase and the MtiX file their definition names (see Common.cs). The
+// termbase definition wizard is in DefinitionWizard.cs.
 
 using System;
+using System.Collections;
+using System.IO;
+using System.Text;
+using System.Xml;
+using Drarovex.Interop.MtServerConnector;
 
 namespace Drarovex.Interop.MtTermbaseDefinition
 {
@@ -71,22 +78,47 @@ namespace Drarovex.Interop.MtTermbaseDefinition
 
 namespace Drarovex.Interop.MtExport
 {
+	using Drarovex.Interop.MtTermbaseDefinition;
+
 	public class MtExportClass : Drarovex.Interop.MtTermbaseDefinition.MtCommonAccessBase
 	{
 		public override void ShowWizard()
 		{
-			throw new NotImplementedException(); // TODO(issue 7): in execution mode, export the termbase's entries
+			if (processing != et_Processing.et_Processing_Execution)
+				return;
+			TermbaseConnectorClass termbase = (TermbaseConnectorClass)termbaseConnector;
+			ArrayList indexes = termbase.Indexes();
+			string source = (string)indexes[0];
+			string target = (string)indexes[indexes.Count > 1 ? 1 : 0];
+			Drarovex.Interop.MtCommon.MtCommonClass common = new Drarovex.Interop.MtCommon.MtCommonClass();
+			XmlElement definition = Drarovex.Interop.MtCommon.MtCommonClass.OutputOf(xmlObject);
+			// As the conversion's MtiXWriter writes it: UTF-16, <mtf> around the conceptGrps.
+			using (StreamWriter writer = new StreamWriter(File.Create(definition["File"].InnerText.Trim()), Encoding.Unicode))
+			{
+				writer.WriteLine("<mtf>");
+				int numReplaced = 0;
+				foreach (XmlElement concept in termbase.Concepts())
+					writer.Write(common.ApplyExport(concept.OuterXml, xmlObject, source, target, ref numReplaced));
+				writer.WriteLine("</mtf>");
+			}
 		}
 	}
 }
 
 namespace Drarovex.Interop.MtImport
 {
+	using Drarovex.Interop.MtTermbaseDefinition;
+
 	public class MtImportClass : Drarovex.Interop.MtTermbaseDefinition.MtCommonAccessBase
 	{
 		public override void ShowWizard()
 		{
-			throw new NotImplementedException(); // TODO(issue 7): in execution mode, import the MtiX file's entries
+			if (processing != et_Processing.et_Processing_Execution)
+				return;
+			XmlDocument file = new XmlDocument();
+			file.Load(Drarovex.Interop.MtCommon.MtCommonClass.OutputOf(xmlObject)["File"].InnerText.Trim());
+			foreach (XmlElement concept in file.DocumentElement.SelectNodes("conceptGrp"))
+				((TermbaseConnectorClass)termbaseConnector).Import(concept);
 		}
 	}
 }
@@ -97,7 +129,6 @@ namespace Drarovex.Interop.MtFilter
 	{
 		public override void ShowWizard()
 		{
-			throw new NotImplementedException(); // TODO(issue 7)
 		}
 	}
 }
@@ -108,7 +139,6 @@ namespace Drarovex.Interop.MtInputModel
 	{
 		public override void ShowWizard()
 		{
-			throw new NotImplementedException(); // TODO(issue 7)
 		}
 	}
 }
@@ -119,7 +149,6 @@ namespace Drarovex.Interop.MtStyleSheet
 	{
 		public override void ShowWizard()
 		{
-			throw new NotImplementedException(); // TODO(issue 7)
 		}
 	}
 }

@@ -14,7 +14,7 @@ namespace MigrationToolSPMT
 	{
 		static int Main( string[] args )
 		{
-			// The reader passes one comma-separated string; blanks in its paths split it into args.
+			// The reader passes one comma-separated argument.
 			string[] files = String.Join( " ", args ).Split( ',' );
 			if ( files.Length != 3 )
 			{

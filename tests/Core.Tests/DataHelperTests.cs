@@ -1,6 +1,7 @@
 using System.IO;
 using System.Xml;
-using Drarovex.MultiTerm.Utility;
+using Drarovex.MultiTerm.Conversion.Api;
+using Drarovex.MultiTerm.Plugins;
 using Xunit;
 
 namespace Drarovex.MultiTerm.Tests
@@ -10,34 +11,32 @@ namespace Drarovex.MultiTerm.Tests
 		[Fact]
 		public void NestedAndAnonymousEntriesSurviveSaveAndLoad()
 		{
-			DataHelper values = new DataHelper();
-			values.SetProperty(null, "Law");
-			values.SetProperty(null, "Medicine");
-			DataHelper root = new DataHelper();
-			root.SetProperty("separator", "\t");
-			root.SetProperty("count", 5.ToString());
-			root.SetProperty("picklistValues", values);
+			PluginCollection plugins = TestPlugins.Manager()["Drarovex.MultiTerm.Conversion.Api.IConversionPlugin"];
+			SessionPlugin plugin = (SessionPlugin)plugins[0];
+			plugin.Separator = "\t";
+			plugin.Count = 5;
+			plugin.Picklist = new[] { "Law", "Medicine" };
+			ConversionDefinition definition = new ConversionDefinition();
+			definition.ConversionPlugins = plugins;
+			definition.ConversionPlugin = plugin;
+			definition.InputFileName = "terms.csv";
 
 			string file = Path.GetTempFileName();
-			root.Content.Save(file);
+			definition.Content.Save(file);
+			plugin.Separator = null;
+			plugin.Count = 0;
+			plugin.Picklist = new string[0];
 			XmlDocument document = new XmlDocument();
 			document.Load(file);
-			DataHelper loaded = new DataHelper();
+			ConversionDefinition loaded = new ConversionDefinition();
+			loaded.ConversionPlugins = plugins;
 			loaded.Content = document;
 
-			string separator = null;
-			loaded.GetProperty("separator", ref separator);
-			int count = 0;
-			loaded.GetProperty("count", ref count);
-			DataHelper picklist;
-			loaded.GetProperty("picklistValues", out picklist);
-			string[] read = new string[2];
-			int i = 0;
-			foreach (string key in picklist)
-				picklist.GetProperty(key, ref read[i++]);
-			Assert.Equal("\t", separator);
-			Assert.Equal(5, count);
-			Assert.Equal(new[] { "Law", "Medicine" }, read);
+			Assert.Equal("terms.csv", loaded.InputFileName);
+			Assert.Same(plugin, loaded.ConversionPlugin);
+			Assert.Equal("\t", plugin.Separator);
+			Assert.Equal(5, plugin.Count);
+			Assert.Equal(new[] { "Law", "Medicine" }, plugin.Picklist);
 		}
 	}
 }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Windows.Forms;
 using System.Xml;
 using Drarovex.MultiTerm.Conversion.Api;
 using Drarovex.MultiTerm.Conversion.Plugins.Mt5;
@@ -110,13 +111,135 @@ namespace Drarovex.MultiTerm.Tests
 			return (XmlDocument[])entries.ToArray(typeof(XmlDocument));
 		}
 
+		static string Text(XmlNode node, string xpath)
+		{
+			XmlNode found = node.SelectSingleNode(xpath);
+			return found == null ? null : found.InnerText;
+		}
+
+		static string Texts(XmlNode node, string xpath)
+		{
+			System.Collections.ArrayList texts = new System.Collections.ArrayList();
+			foreach (XmlNode found in node.SelectNodes(xpath)) texts.Add(found.InnerText);
+			return String.Join("|", (string[])texts.ToArray(typeof(string)));
+		}
+
 		[Fact]
 		public void MassModeWritesTheEntriesAsRead()
 		{
 			XmlDocument xdt;
 			XmlDocument[] entries = Process(Start(Export, false), out xdt);
-			foreach (XmlDocument e in entries) Console.WriteLine(e.OuterXml);
-			Console.WriteLine(xdt.OuterXml);
+
+			Assert.Equal(2, entries.Length);
+			XmlElement entry = entries[0].DocumentElement;
+			Assert.Equal("a building", Text(entry, "descripGrp/descrip[@type='Definition']"));
+			Assert.Equal("Law", Text(entry, "descripGrp[descrip/@type='Definition']/descripGrp/descrip[@type='Subject']"));
+			Assert.Equal("house", Text(entry, "languageGrp[language/@type='English' and language/@lang='EN']/termGrp/term"));
+			Assert.Equal("Haus", Text(entry, "languageGrp[language/@type='German' and language/@lang='DE']/termGrp/term"));
+			Assert.Equal("ALICE", Text(entry, "transacGrp/transac[@type='origination']"));
+			Assert.Equal("Medicine", Text(entries[1], "//descrip[@type='Subject']"));
+			Assert.Equal("Arznei", Text(entries[1], "//language[@type='German']/../termGrp/term"));
+
+			Assert.Equal("EN|English|DE|German", Texts(xdt, "//Languages/*"));
+			Assert.Equal("Entry level|Definition|Subject|Subject|Graphic|Index level|Term level|Definition|Subject|Subject|Graphic", Texts(xdt, "//Tree//TextChild"));
+			Assert.Equal("Definition|Subject|Graphic", Texts(xdt, "//TerminologyFields/Node/TextChild"));
+			Assert.Equal("Text|Picklist|Multimedia File", Texts(xdt, "//TerminologyFields//Type"));
+			Assert.Equal("Law|Medicine", Texts(xdt, "//TerminologyFields//PicklistValue"));
+		}
+
+		[Fact]
+		public void ManualModeWritesTheDefinedLevelsWithRenamedLabels()
+		{
+			Mt5ToMtiX plugin = Start(Export, true);
+			WizardPage page = plugin.Pages["DefinitionPluginPage"];
+			page.OnShow();
+			TreeView tree = (TreeView)page.Controls.Find("definitionTree", true)[0];
+			ListBox fields = (ListBox)page.Controls.Find("fieldList", true)[0];
+			Button add = (Button)page.Controls.Find("addButton", true)[0];
+			// Definition at the entry level, Subject under it.
+			tree.SelectedNode = tree.Nodes[0];
+			fields.ClearSelected();
+			fields.SetSelected(0, true);
+			add.PerformClick();
+			tree.SelectedNode = tree.Nodes[0].Nodes[0];
+			fields.ClearSelected();
+			fields.SetSelected(1, true);
+			add.PerformClick();
+			Assert.True(page.OnNext());
+			page = plugin.Pages["RenamePluginPage"];
+			page.OnShow();
+			foreach (ListViewItem item in ((ListView)page.Controls.Find("listView1", true)[0]).Items)
+			{
+				if (item.SubItems.Count > 1 && item.SubItems[1].Text == "English") item.Text = "EN terms";
+				if (item.SubItems.Count > 1 && item.SubItems[1].Text == "Definition") item.Text = "Meaning";
+			}
+			page.OnHide();
+			XmlDocument xdt;
+			XmlDocument[] entries = Process(plugin, out xdt);
+
+			Assert.Equal(2, entries.Length);
+			XmlElement entry = entries[0].DocumentElement;
+			Assert.Equal("a building", Text(entry, "descripGrp/descrip[@type='Meaning']"));
+			Assert.Equal("Law", Text(entry, "descripGrp[descrip/@type='Meaning']/descripGrp/descrip[@type='Subject']"));
+			Assert.Null(entry.SelectSingleNode("descripGrp/descrip[@type='Graphic']"));
+			Assert.Equal("house", Text(entry, "languageGrp[language/@type='EN terms' and language/@lang='EN']/termGrp/term"));
+			Assert.Equal("CAROL", Text(entry, "languageGrp/termGrp[term='house']/transacGrp/transac"));
+			Assert.Equal("Arznei", Text(entries[1].DocumentElement, "languageGrp[language/@type='German' and language/@lang='DE']/termGrp/term"));
+
+			Assert.Equal("EN|EN terms|DE|German", Texts(xdt, "//Languages/*"));
+			Assert.Equal("Entry level|Meaning|Subject|Index level|Term level", Texts(xdt, "//Tree//TextChild"));
+			Assert.Equal("Meaning|Subject|Graphic", Texts(xdt, "//TerminologyFields/Node/TextChild"));
+		}
+
+		[Fact]
+		public void ReaderNestsPicklistsAndTurnsHistoryFieldsAndDatesIntoTransactions()
+		{
+			const string export =
+@"<fontGrp>
+<font type=""English"">Arial</font>
+</fontGrp>
+<fieldGrp>
+<textField>Note</textField>
+<attrField>Status</attrField>
+<picklist>new</picklist>
+<attrField>Created by</attrField>
+<picklist>CrU</picklist>
+<attrField>Changed on</attrField>
+<picklist>ChD</picklist>
+</fieldGrp>
+<conceptEntry>
+<transacGrp>
+<date>24.12.1999</date>
+<transac type=""origination"">ALICE</transac>
+</transacGrp>
+<transacGrp>
+<date>05.01.2000 - 08:15:00</date>
+<transac type=""modification"">BOB</transac>
+</transacGrp>
+<system type=""entryClass"">1</system>
+<descrip type=""Graphic""></descrip>
+<concept>1</concept>
+<descrip type=""Status"">new</descrip>
+<language type=""English"">
+<term>house</term>
+<descrip type=""Created by"">CAROL</descrip>
+<descrip type=""Changed on"">07.03.2001 - 12:00:00</descrip>
+<descrip type=""Note"">old spelling</descrip>
+<descrip type=""Status"">new</descrip>
+</languageGrp>
+</conceptEntry>
+";
+			XmlDocument xdt;
+			XmlElement entry = Process(Start(export, false), out xdt)[0].DocumentElement;
+
+			Assert.Equal("1999-12-24T00:00:00", Text(entry, "transacGrp[transac/@type='origination']/date"));
+			// No text field before it: the picklist stays at the entry.
+			Assert.Equal("new", Text(entry, "descripGrp/descrip[@type='Status']"));
+			XmlNode term = entry.SelectSingleNode("languageGrp/termGrp");
+			Assert.Equal("new", Text(term, "descripGrp[descrip/@type='Note']/descripGrp/descrip[@type='Status']"));
+			Assert.Equal("CAROL|2001-03-07T12:00:00", Texts(term, "transacGrp[transac/@type='origination']/*"));
+			Assert.Equal("BOB|2001-03-07T12:00:00", Texts(term, "transacGrp[transac/@type='modification']/*"));
+			Assert.Null(entry.SelectSingleNode("//descrip[@type='Created by' or @type='Changed on']"));
 		}
 	}
 }

@@ -16,10 +16,10 @@ namespace Drarovex.MultiTerm.Client.Utility
 		#region Fields (1)
 
         /// <summary>
-        /// Derives from FolderNameEditor only to reach its protected FolderBrowser class and
-        /// InitializeDialog method.
+        /// FolderNameEditor's FolderBrowser cannot be shown under Mono (ShowDialog is not
+        /// implemented there), so the Windows Forms folder dialog is shown in its place.
         /// </summary>
-        private FolderBrowser folderDialog;
+        private FolderBrowserDialog folderDialog;
 
 		#endregion Fields
 
@@ -27,7 +27,7 @@ namespace Drarovex.MultiTerm.Client.Utility
 
         public OpenFolderDialog()
         {
-            folderDialog = new FolderBrowser();
+            folderDialog = new FolderBrowserDialog();
             Initialize();
         }
 
@@ -46,7 +46,6 @@ namespace Drarovex.MultiTerm.Client.Utility
 
 		protected void Initialize()
         {
-            InitializeDialog(folderDialog);
         }
 
 		#endregion Methods
@@ -60,7 +59,7 @@ namespace Drarovex.MultiTerm.Client.Utility
             get 
             {
                 // Meaningful only after ShowDialog has returned OK.
-                return folderDialog.DirectoryPath;
+                return folderDialog.SelectedPath;
             }
         }
 
