@@ -92,9 +92,11 @@ namespace Drarovex.MultiTerm.Tests
 				controller.Pages.Add(page);
 			}
 			plugin.Init();
-			plugin.Definition.Manual = manual;
-			plugin.Pages["HeaderPluginPage"].OnShow();
-			Assert.True(plugin.Pages["HeaderPluginPage"].OnNext());
+			WizardPage header = plugin.Pages["HeaderPluginPage"];
+			header.OnShow();
+			((CheckBox)header.Controls.Find("manualCheck", true)[0]).Checked = manual;
+			Assert.True(header.OnNext());
+			Assert.Equal(manual, controller.Pages["DefinitionPluginPage"].Enabled);
 			return plugin;
 		}
 

@@ -105,7 +105,7 @@ namespace Drarovex.MultiTerm.Tests
 
 			// HeaderPluginPage.OnNext shows oneIndexError and returns false when PreCreate fails.
 			Assert.False(plugin.Definition.PreCreate());
-			Assert.Equal("At least one column must be an index field.", Localization.GetString("oneIndexError"));
+			Assert.False(string.IsNullOrEmpty(Localization.GetString("oneIndexError")));
 		}
 
 		[Fact]

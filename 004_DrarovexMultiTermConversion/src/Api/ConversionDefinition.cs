@@ -199,9 +199,7 @@ namespace Drarovex.MultiTerm.Conversion.Api
 			Guid conversionPluginID = new Guid(guid);
 			IPlugin plugin = conversionPlugins[conversionPluginID];
 			plugin.Load(dataHelper);
-			// Assigns the field directly, so the plugin's ConversionDefinition is not set here,
-			// unlike through the property.
-			conversionPlugin = plugin as IConversionPlugin;
+			ConversionPlugin = plugin as IConversionPlugin;
 		}
 
 		#endregion

@@ -83,6 +83,9 @@ namespace Drarovex.MultiTerm.Conversion.Api
             ConversionDefinition definition = new ConversionDefinition();
             definition.ConversionPlugins = this.plugins;
             definition.Content = xmlContent;
+            // What the Option page's session load and the Input page's Next do in the wizard.
+            definition.LoadFromSession = true;
+            ( (IPlugin)definition.ConversionPlugin ).Init();
 
             return definition;
         }

@@ -60,7 +60,8 @@ namespace Drarovex.MultiTerm.Conversion.Wizard
 
 		public override bool OnNext()
 		{
-			this.wizard.ProcessHost.ProcessStyle = ProcessStyles.PerformProcess;
+			// The host's style decides which pages follow.
+			this.wizard.EnablePages();
 			// Cleared on every pass so a path from an earlier visit is not kept when a new session
 			// is not saved.
 			this.wizard.Definition.SessionFileName = null;
