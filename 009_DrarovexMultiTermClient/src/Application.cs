@@ -57,7 +57,7 @@ namespace Drarovex.MultiTerm.Client
 					// Plugins are looked up in a "Plugins" folder next to this assembly's file,
 					// and only types implementing IPlugin are accepted.
 					FileInfo mainAssemblyInfo = new FileInfo(mainAssembly.Location);
-					pluginManager.PluginsFolder = mainAssemblyInfo.DirectoryName + "\\" + "Plugins";
+					pluginManager.PluginsFolder = Path.Combine(mainAssemblyInfo.DirectoryName, "Plugins");
 				}
 				return pluginManager;
 			}
