@@ -58,6 +58,8 @@ namespace Drarovex.MultiTerm.Conversion.Plugins.SpreadSheet
 		public void Init()
 		{
 			InitReader();
+			// The Header page's Init lists the languages; a session loaded without the pages needs them too.
+			if (Definition.Locales.Count == 0) ((IWizardPagesHost)this).Pages["HeaderPluginPage"].Init();
 		}
 
 		public virtual void InitReader()
@@ -121,8 +123,14 @@ namespace Drarovex.MultiTerm.Conversion.Plugins.SpreadSheet
 		public void OnAfterShow()
 		{
 		}
+		/// <summary>
+		/// Makes the builders from the settings, as the Header and Definition pages' OnNext do, so
+		/// that a session loaded without the pages converts too.
+		/// </summary>
 		public bool PreProcess()
 		{
+			Definition.PreCreate();
+			Definition.Create();
 			return false;
 		}
 		public bool PostProcess()

@@ -82,8 +82,9 @@ namespace Drarovex.MultiTerm.Conversion.Plugins.Mt5
 				// For an output file "C:\out\terms.xml", pictures go to "C:\out\media_terms\".
 				mediaFolder = outputFile.DirectoryName+"\\media_"+outputFile.Name.Replace( outputFile.Extension, "" )+"\\";
 
-				// Manual mode keeps the levels that the Definition page built.
-				if ( !definition.Manual ) this.ArrangeFields();
+				// Manual mode makes the levels from the entry structure, as the Definition page's
+				// OnNext does, so that they are there for a session loaded without the pages too.
+				if ( !definition.Manual ) this.ArrangeFields(); else this.definition.Create();
 
 				try 
 				{

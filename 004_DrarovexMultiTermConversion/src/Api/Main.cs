@@ -159,8 +159,8 @@ namespace Drarovex.MultiTerm.Conversion.Api
             ConversionWizard wizard = new ConversionWizard();
             wizard.Definition = definition;
             wizard.ProcessHost = this;
-            // Overwrites the style set by Create or Edit; this host stays PerformProcessOnly after
-            // the call.
+            // Overwrites the style set by Create or Edit: the Option page then skips the Plug-ins
+            // and Input pages, and the saved definition is converted as it is.
             this.processStyle = ProcessStyles.PerformProcessOnly;
             wizard.Init();
 

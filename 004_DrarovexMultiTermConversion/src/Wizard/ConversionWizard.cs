@@ -159,6 +159,14 @@ namespace Drarovex.MultiTerm.Conversion.Wizard
 			{
 				wizardPage.Dispose();
 			}
+			// The plug-in's pages are its own: it disposes them, and the next wizard shows them again.
+			if (disposing && pluginPages != null)
+			{
+				foreach (WizardPage pluginPage in pluginPages)
+				{
+					pluginPage.Parent = null;
+				}
+			}
 
 			if (disposing)
 			{
