@@ -411,8 +411,8 @@ namespace Drarovex.MultiTerm.Wizard
 
 		private void cancelButton_Click(object sender, EventArgs e)
 		{
+			// Setting the result closes the modal dialog, asking the page once.
 			this.DialogResult = DialogResult.Cancel;
-            Close();
 		}
 
 		private void WizardController_Closing(object sender, CancelEventArgs e)
