@@ -240,8 +240,7 @@ namespace Drarovex.Interop.MtCommon
 			{
 				XmlElement language = model.CreateElement("language");
 				language.SetAttribute("type", text.InnerText);
-				XmlElement locale = text.PreviousSibling as XmlElement;
-				language.SetAttribute("lang", locale != null && locale.Name == "ItemLocale" ? locale.InnerText : "");
+				language.SetAttribute("lang", LocaleOf(text));
 				XmlElement languageGrp = model.CreateElement("languageGrp");
 				languageGrp.AppendChild(language);
 				languageGrp.AppendChild(model.CreateElement("termGrp")).AppendChild(model.CreateElement("term"));
@@ -280,7 +279,7 @@ namespace Drarovex.Interop.MtCommon
 			return output != null ? output : root;
 		}
 
-		private static XmlElement Load(string xml)
+		internal static XmlElement Load(string xml)
 		{
 			XmlDocument doc = new XmlDocument();
 			doc.LoadXml(xml);
@@ -293,6 +292,15 @@ namespace Drarovex.Interop.MtCommon
 			foreach (XmlNode node in nodes)
 				list.Add(node);
 			return list;
+		}
+
+		/// <summary>
+		/// The locale of a definition's index: the ItemLocale before its ItemText, else "".
+		/// </summary>
+		internal static string LocaleOf(XmlElement text)
+		{
+			XmlElement locale = text.PreviousSibling as XmlElement;
+			return locale != null && locale.Name == "ItemLocale" ? locale.InnerText : "";
 		}
 
 		private static string Text(XmlElement element)

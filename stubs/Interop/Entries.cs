@@ -57,12 +57,12 @@ namespace Drarovex.Interop.MtServerConnector
 
 		public void AddConcept(string entry, bool flag)
 		{
-			Store(Load(entry), true);
+			Store(MtCommon.MtCommonClass.Load(entry), true);
 		}
 
 		public void IncompleteEntry(string entry, bool flag)
 		{
-			Store(Load(entry), false);
+			Store(MtCommon.MtCommonClass.Load(entry), false);
 		}
 
 		public string GetConcept(int id, bool flag1, bool flag2)
@@ -78,11 +78,8 @@ namespace Drarovex.Interop.MtServerConnector
 			XmlElement stored = EntryOf(id);
 			if (stored.HasAttribute("lockCookie") && stored.GetAttribute("lockCookie") != lockCookie)
 				throw new COMException("The entry is locked by " + stored.GetAttribute("lockUser") + ".");
-			XmlElement concept = (XmlElement)Data.ImportNode(Load(entry), true);
-			string description;
-			int code = MtCommon.MtCommonClass.Check(concept, Indexes(), out description);
-			if (code != 0 && code != 2)
-				throw new COMException(description);
+			XmlElement concept = (XmlElement)Data.ImportNode(MtCommon.MtCommonClass.Load(entry), true);
+			int code = Validate(concept);
 			Fill(concept, id, true);
 			stored.ReplaceChild(concept, stored["conceptGrp"]);
 			stored.SetAttribute("complete", code == 0 ? "true" : "false");
@@ -153,7 +150,7 @@ namespace Drarovex.Interop.MtServerConnector
 			XmlElement filter = CatalogServerConnectorClass.ObjectOf(Data, filterId);
 			if (filter.GetAttribute("type") != "1")
 				throw new COMException("Object " + filterId + " is not a filter.");
-			return MtCommon.MtCommonClass.FilterMatch(Load(entry), filter.InnerText, sourceIndex, targetIndex);
+			return MtCommon.MtCommonClass.FilterMatch(MtCommon.MtCommonClass.Load(entry), filter.InnerText, sourceIndex, targetIndex);
 		}
 
 		public string GetConceptIDsEx(int afterId, int maxCount)
@@ -275,19 +272,28 @@ namespace Drarovex.Interop.MtServerConnector
 		}
 
 		/// <summary>
-		/// Adds an entry with a new id, as an import does; errors 1 and 3 of the validation fail.
+		/// Adds an entry with the next id, as an import does (Store moves the next id on).
 		/// </summary>
 		internal void Import(XmlElement concept)
+		{
+			int code = Validate(concept);
+			XmlElement id = concept["concept"];
+			if (id == null)
+				id = (XmlElement)concept.InsertBefore(concept.OwnerDocument.CreateElement("concept"), concept.FirstChild);
+			id.InnerText = Data.DocumentElement["entries"].GetAttribute("next");
+			Store(concept, code == 0);
+		}
+
+		/// <summary>
+		/// The validation's error code; errors other than 2 (incomplete) fail.
+		/// </summary>
+		private int Validate(XmlElement concept)
 		{
 			string description;
 			int code = MtCommon.MtCommonClass.Check(concept, Indexes(), out description);
 			if (code != 0 && code != 2)
 				throw new COMException(description);
-			XmlElement id = concept["concept"];
-			if (id == null)
-				id = (XmlElement)concept.InsertBefore(concept.OwnerDocument.CreateElement("concept"), concept.FirstChild);
-			id.InnerText = GetNextConceptID().ToString();
-			Store(concept, code == 0);
+			return code;
 		}
 
 		/// <summary>
@@ -352,19 +358,10 @@ namespace Drarovex.Interop.MtServerConnector
 			return stored;
 		}
 
-		private static XmlElement Load(string entry)
-		{
-			XmlDocument doc = new XmlDocument();
-			doc.LoadXml(entry);
-			return doc.DocumentElement;
-		}
-
 		internal ArrayList Indexes()
 		{
-			XmlDocument languages = new XmlDocument();
-			languages.LoadXml(GetLanguages());
 			ArrayList indexes = new ArrayList();
-			foreach (XmlElement text in languages.DocumentElement.SelectNodes("ListValue/TextChild"))
+			foreach (XmlElement text in IndexNodes())
 				indexes.Add(text.InnerText);
 			return indexes;
 		}
@@ -417,8 +414,9 @@ namespace Drarovex.Interop.MtServerConnector
 				foreach (XmlElement term in language.SelectNodes("../termGrp/term[normalize-space() != '']"))
 				{
 					Hit hit = new Hit(term.InnerText, id, 0);
-					if (terms.BinarySearch(hit) < 0)
-						terms.Insert(~terms.BinarySearch(hit), hit);
+					int position = terms.BinarySearch(hit);
+					if (position < 0)
+						terms.Insert(~position, hit);
 				}
 			}
 			return terms;

@@ -112,8 +112,7 @@ namespace Drarovex.Interop.MtServerConnector
 		public ITermbaseConnector Connect(string name, ref int encoding)
 		{
 			CheckLoggedIn();
-			if (TermbaseStore.Load(name) == null)
-				throw new COMException("There is no termbase named '" + name + "'.");
+			Load(name);
 			return new TermbaseConnectorClass(name, int.Parse(user.GetAttribute("id")), user.GetAttribute("name"), Priviledge);
 		}
 

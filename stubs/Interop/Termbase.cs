@@ -241,8 +241,7 @@ namespace Drarovex.Interop.MtServerConnector
 			foreach (XmlElement text in IndexNodes())
 			{
 				XmlElement value = languages.CreateElement("ListValue");
-				XmlElement locale = text.PreviousSibling as XmlElement;
-				value.SetAttribute("locale", locale != null && locale.Name == "ItemLocale" ? locale.InnerText : "");
+				value.SetAttribute("locale", MtCommon.MtCommonClass.LocaleOf(text));
 				value.AppendChild(languages.CreateElement("TextChild")).InnerText = text.InnerText;
 				languages.DocumentElement.AppendChild(value);
 			}
