@@ -2,10 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
 using Drarovex.MultiTerm.Builders.TermbaseDefinition;
 using Drarovex.MultiTerm.Conversion.Api;
+using Drarovex.MultiTerm.Conversion.Wizard;
 using Drarovex.MultiTerm.Conversion.Plugins.SpreadSheet;
 using Drarovex.MultiTerm.Plugins;
 using Drarovex.MultiTerm.Utility;
@@ -63,6 +65,49 @@ namespace Drarovex.MultiTerm.Tests
 			Assert.Equal(2, Load(definition.OutputFileName).SelectNodes("/mtf/conceptGrp").Count);
 			Assert.True(File.Exists(definition.DefinitionFileName));
 			Assert.Equal("2", Load(definition.LogFileName).SelectSingleNode("/log/item[@type='EntryCount']").InnerText);
+		}
+
+		[Fact]
+		public void SystemMenuAboutItemOpensAboutDialog()
+		{
+			ConversionWizard wizard = new ConversionWizard();
+			wizard.Definition = new ConversionDefinition();
+			wizard.Definition.ConversionPlugins = Plugins();
+			wizard.Init();
+			// WM_SYSCOMMAND with the About item's id, as the system menu sends it.
+			object[] message = { Message.Create(wizard.Handle, 0x0112, (IntPtr)111, IntPtr.Zero) };
+			MethodInfo wndProc = typeof(ConversionWizard).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic);
+
+			string[] shown = RunWizard(delegate { wndProc.Invoke(wizard, message); }, null);
+
+			Assert.Equal(new[] { "About MultiTerm Convert" }, shown);
+			wizard.Dispose();
+		}
+
+		[Fact]
+		public void OptionAndInputPagesStayOnMissingFiles()
+		{
+			Main api = new Main(Plugins());
+			string missing = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xml");
+
+			string[] shown = RunWizard(delegate { api.CreateWithWizard(ProcessStyles.PerformProcess); }, null,
+				delegate(WizardPage page, int messages)
+				{
+					// A session to load that does not exist, then after its message a new session.
+					if (page.Key == "OptionPage")
+					{
+						((RadioButton)page.Controls.Find(messages == 0 ? "editRadio" : "newRadio", true)[0]).Checked = true;
+						page.Controls.Find("existingSettingsText", true)[0].Text = missing;
+					}
+					if (page.Key != "InputPage")
+						return "nextButton";
+					page.Controls.Find("inputText", true)[0].Text = missing;
+					return messages == 1 ? "nextButton" : "cancelButton";
+				});
+
+			// Each page shown again after its message: the wizard stayed on it.
+			Assert.Equal(new[] { "IntroPage", "OptionPage", Localization.GetString("sessionNotExists"), "OptionPage", "PluginsPage",
+				"InputPage", Localization.GetString("inputFileNotExists"), "InputPage", Localization.GetString("onCancel") }, shown);
 		}
 
 		/// <summary>
@@ -137,12 +182,15 @@ namespace Drarovex.MultiTerm.Tests
 		/// Runs the modal wizard and clicks through it from a timer: Next whenever it is enabled,
 		/// then lastButton on the Finish page, or Cancel on the Header page. On the Delimiter page
 		/// "consecutive delimiters as one" is ticked for a Finish run and unticked for a Cancel run.
-		/// Message boxes (onCancel, or an error) are answered Yes. Returns the keys of the pages shown.
+		/// When given, page fills the current page, given the number of other forms seen so far,
+		/// and names the button to click instead. Other forms (message boxes, About) are answered
+		/// Yes. Returns the keys of the pages shown, with each other form's text where it opened.
 		/// </summary>
-		private static string[] RunWizard(Action run, string lastButton)
+		private static string[] RunWizard(Action run, string lastButton, Func<WizardPage, int, string> page = null)
 		{
 			List<string> shown = new List<string>();
 			int ticks = 0;
+			int forms = 0;
 			Timer timer = new Timer();
 			timer.Interval = 100;
 			timer.Tick += delegate
@@ -151,6 +199,13 @@ namespace Drarovex.MultiTerm.Tests
 				{
 					if (!(form is WizardController))
 					{
+						// Mono's message box draws its text from this field.
+						FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
+						if (form.DialogResult == DialogResult.None)
+						{
+							shown.Add(text != null ? (string)text.GetValue(form) : form.Text);
+							forms++;
+						}
 						form.DialogResult = DialogResult.Yes;
 						return;
 					}
@@ -163,9 +218,12 @@ namespace Drarovex.MultiTerm.Tests
 					shown.Add(key);
 				if (key == "DelimiterPluginPage")
 					((CheckBox)wizard.CurrentPage.Controls.Find("consecutiveCheck", true)[0]).Checked = lastButton == "finishButton";
-				Button button = (Button)wizard.Controls.Find("nextButton", true)[0];
+				string name = "nextButton";
 				if (key == "FinishPage" || (key == "HeaderPluginPage" && lastButton == "cancelButton"))
-					button = (Button)wizard.Controls.Find(lastButton, true)[0];
+					name = lastButton;
+				if (page != null)
+					name = page(wizard.CurrentPage, forms);
+				Button button = (Button)wizard.Controls.Find(name, true)[0];
 				if (++ticks > 600)
 					wizard.DialogResult = DialogResult.OK;
 				// Clicked after this tick, so that a message box it opens gets ticks too.
