@@ -253,11 +253,10 @@ namespace Drarovex.MultiTerm.Client
 		private void UpdateTermbaseDefinition(string name, string description, XmlDocument xmlObject)
 		{
 			termbaseDefinition.Termbase.TermbaseConnector.ChangeNameAndDefinition(name, description);
-			// Only the nested Schema/Schema node goes to the termbase connector (a definition
-			// without it, as the conversion wizard writes, goes whole). The whole wizard
-			// XML is stored in the catalog.
-			XmlNode schema = xmlObject.DocumentElement.SelectSingleNode("Schema/Schema");
-			string xmlDefinitionText = (schema != null ? schema : xmlObject.DocumentElement).OuterXml;
+			// The termbase connector gets the schema as Termbases passes it on creation. The whole
+			// wizard XML is stored in the catalog.
+			string xmlDefinitionText;
+			Termbases.GetDefinitionFromObject(xmlObject, out xmlDefinitionText);
 			termbaseDefinition.Termbase.TermbaseConnector.UpdateDefinition(xmlDefinitionText); 
 
 			termbaseDefinition.Termbase.CatalogConnector.SetTBDefinition(xmlObject.InnerXml);

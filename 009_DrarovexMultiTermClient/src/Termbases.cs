@@ -306,7 +306,7 @@ namespace Drarovex.MultiTerm.Client
             }
         }
  
-		private void GetDefinitionFromObject(XmlDocument xmlObject, out string result)
+		internal static void GetDefinitionFromObject(XmlDocument xmlObject, out string result)
 		{
 			// Only the nested "Schema/Schema" element is passed to the server. A definition
 			// without it (the conversion wizard's .xdt has an empty Schema) is passed whole.
