@@ -12,5 +12,18 @@ namespace Drarovex.MultiTerm.Utility
 		{
 			targetParent.AppendChild(targetParent.OwnerDocument.ImportNode(source, true));
 		}
+
+		/// <summary>
+		/// The text as an XPath string literal: in double quotes, in single quotes when it holds a
+		/// double quote, and joined with concat() when it holds both.
+		/// </summary>
+		public static string XPathLiteral(string text)
+		{
+			if (text.IndexOf('"') == -1)
+				return "\"" + text + "\"";
+			if (text.IndexOf('\'') == -1)
+				return "'" + text + "'";
+			return "concat(\"" + text.Replace("\"", "\", '\"', \"") + "\")";
+		}
 	}
 }

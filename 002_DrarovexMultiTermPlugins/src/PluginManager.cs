@@ -86,12 +86,12 @@ namespace Drarovex.MultiTerm.Plugins {
 				Assembly asm = null;
 				try {
 					asm = Assembly.LoadFrom(dlls[i]);
+					ReadPluginInfo(asm);
 				} catch(Exception) {
-					// Files matching the pattern that cannot be loaded as assemblies are skipped.
+					// Files matching the pattern that cannot be loaded as assemblies, or whose types
+					// cannot be read, are skipped, and the scan goes on with the next file.
 					continue;
 				}
-
-				ReadPluginInfo(asm);
 			}
 		}
 
@@ -101,9 +101,12 @@ namespace Drarovex.MultiTerm.Plugins {
 			for(int i=0; i<types.Length; i++) {
 				if(CheckFilter(types[i])) {
 					// Only concrete types can be created. CreateInstance needs a public
-					// parameterless constructor.
+					// parameterless constructor; a type that cannot be created is skipped.
 					if(!types[i].IsInterface && !types[i].IsAbstract) {
-						plugins.Add(assembly.CreateInstance(types[i].FullName));
+						try {
+							plugins.Add(assembly.CreateInstance(types[i].FullName));
+						} catch(Exception) {
+						}
 					}
 				}
 			}

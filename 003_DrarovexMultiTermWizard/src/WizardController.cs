@@ -383,6 +383,7 @@ namespace Drarovex.MultiTerm.Wizard
             this.MaximizeBox = false;
             this.MinimizeBox = false;
             this.Name = "WizardController";
+            this.KeyPreview = true;
             this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.WizardController_KeyDown);
             this.Closing += new System.ComponentModel.CancelEventHandler(this.WizardController_Closing);
             this.HelpRequested += new System.Windows.Forms.HelpEventHandler(this.WizardController_HelpRequested);
@@ -463,7 +464,8 @@ namespace Drarovex.MultiTerm.Wizard
 
 		/// <summary>
 		/// Steps past disabled pages and moves currentPageIndex along. With pages [A, B disabled,
-		/// C] at index 0, +1 returns C and leaves the index at 2. Null when it runs off either end.
+		/// C] at index 0, +1 returns C and leaves the index at 2. Null when it runs off either end, and
+		/// the index then stays.
 		/// </summary>
 		private WizardPage GetNextPage(int increment)
 		{
@@ -474,10 +476,9 @@ namespace Drarovex.MultiTerm.Wizard
 			{
 				page = pages[i];
 
-				currentPageIndex = i;
-
 				if (page.Enabled)
 				{
+					currentPageIndex = i;
 					break;
 				}
 			}

@@ -76,8 +76,9 @@ namespace Drarovex.MultiTerm.Conversion.Plugins.SpreadSheet
 			
 			// A line yields at most columnCount fields, and the last one keeps the rest of the
 			// line. With ',' and 3, "a,b,c,d" gives "a", "b", "c,d". A ColumnCount of 0 yields an
-			// empty array for every line.
-			string[] values = line.Split(separator, columnCount);
+			// empty array for every line. Consecutive separators are dropped before the count, so
+			// "a,,b,c,d" gives the same.
+			string[] values = line.Split(separator, columnCount, consecutiveAsOne ? StringSplitOptions.RemoveEmptyEntries : StringSplitOptions.None);
 
 			// process consecutive separators as one?
 			if (consecutiveAsOne)

@@ -114,14 +114,14 @@ namespace Drarovex.MultiTerm.Conversion.Plugins.SpreadSheet
 					term = col.Value2.ToString(); 
 				else
 					term = "" ; 
+				if (Marshal.IsComObject(col)) Marshal.ReleaseComObject(col);
+				if (Marshal.IsComObject(cells)) Marshal.ReleaseComObject(cells);
 				
 				// if no header info is available (value2 not initialised) break. 
 				if (columnCount == -1 && term == "")
 					break;
 				
 				tmp.Add(term);
-				if (Marshal.IsComObject(col)) Marshal.ReleaseComObject(col);
-				if (Marshal.IsComObject(cells)) Marshal.ReleaseComObject(cells);
 			}
 			rowIndex++;
 			// can only return string[] if not dimensified...(ArrayList does not...)
@@ -153,7 +153,10 @@ namespace Drarovex.MultiTerm.Conversion.Plugins.SpreadSheet
 			get
 			{
 				// After 50 of 200 rows, rowIndex is 51 and this gives 25.
-				return (int)((double)(rowIndex-1)*100/reader.Rows.Count);
+				Excel.Range rows = reader.Rows;
+				int count = rows.Count;
+				if (Marshal.IsComObject(rows)) Marshal.ReleaseComObject(rows);
+				return (int)((double)(rowIndex-1)*100/count);
 			}
 		}
 

@@ -325,7 +325,7 @@ namespace TControlsLib
             Monitor.Enter(this);
             try
             {
-                int count = m_aEventSinkHelpers.Count;
+                int count = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
                 int index = 0;
                 if (0 < count)
                 {
@@ -498,7 +498,7 @@ namespace TControlsLib
             Monitor.Enter(this);
             try
             {
-                int count = m_aEventSinkHelpers.Count;
+                int count = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
                 int index = 0;
                 if (0 < count)
                 {
@@ -555,7 +555,7 @@ namespace TControlsLib
             Monitor.Enter(this);
             try
             {
-                int count = m_aEventSinkHelpers.Count;
+                int count = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
                 int index = 0;
                 if (0 < count)
                 {
@@ -608,7 +608,7 @@ namespace TControlsLib
             Monitor.Enter(this);
             try
             {
-                int count = m_aEventSinkHelpers.Count;
+                int count = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
                 int index = 0;
                 if (0 < count)
                 {
@@ -661,7 +661,7 @@ namespace TControlsLib
             Monitor.Enter(this);
             try
             {
-                int count = m_aEventSinkHelpers.Count;
+                int count = m_aEventSinkHelpers == null ? 0 : m_aEventSinkHelpers.Count;
                 int index = 0;
                 if (0 < count)
                 {

@@ -91,8 +91,9 @@ namespace Drarovex.MultiTerm.Conversion.Plugins.Mt5
 			if (entryReader.Peek() == -1)
 				return null;
             
-			// Go to first termEntry element.
-			GoToElement("<conceptEntry>");
+			// Go to first termEntry element. Closing lines after the last entry hold none.
+			if (GoToElement("<conceptEntry>") == null)
+				return null;
 
 			XmlElement xmlRoot;
 
@@ -260,7 +261,7 @@ namespace Drarovex.MultiTerm.Conversion.Plugins.Mt5
 				// We assume that the indexes are defined.
 				Drarovex.MultiTerm.Builders.TermbaseDefinition.Index termIndex = parent.DefinitionBuilder.Indexes[type];
 				// Add languageGrp/language element.
-				XmlElement xmlLangGrp = (XmlElement)xmlRoot.SelectSingleNode("languageGrp[language/@type = \""+type+"\"]");
+				XmlElement xmlLangGrp = (XmlElement)xmlRoot.SelectSingleNode("languageGrp[language/@type = "+XmlUtility.XPathLiteral(type)+"]");
 				// A languageGrp of the same type is reused. AppendChild below then moves it to the
 				// end instead of duplicating it.
 				if (xmlLangGrp == null)
@@ -774,29 +775,35 @@ namespace Drarovex.MultiTerm.Conversion.Plugins.Mt5
 			XmlElement xmlRoot = xmlDoc.DocumentElement;
 			
 			GoToElement(reader,startElement);
-			
-			while (reader.Peek() > -1)
+
+			// The reader is closed however reading ends.
+			try
 			{
-				string line = reader.ReadLine();
+				while (reader.Peek() > -1)
+				{
+					string line = reader.ReadLine();
 
-				if (line.IndexOf(endElement) != -1) break;
+					if (line.IndexOf(endElement) != -1) break;
 
-				string name;
-				string type;
-				string value;
+					string name;
+					string type;
+					string value;
 
-				ReadTag(line, out name, out type, out value);
+					ReadTag(line, out name, out type, out value, reader);
 
-				// Create item elements.
-				XmlElement xmlItem = xmlDoc.CreateElement("item");
-				xmlItem.SetAttribute("name", name);
-				xmlItem.SetAttribute("type", type);
-				xmlItem.SetAttribute("value", value);
+					// Create item elements.
+					XmlElement xmlItem = xmlDoc.CreateElement("item");
+					xmlItem.SetAttribute("name", name);
+					xmlItem.SetAttribute("type", type);
+					xmlItem.SetAttribute("value", value);
 
-				xmlRoot.AppendChild(xmlItem);
+					xmlRoot.AppendChild(xmlItem);
+				}
 			}
-			
-			reader.Close();
+			finally
+			{
+				reader.Close();
+			}
 
 			return xmlDoc;
 		}
@@ -831,7 +838,7 @@ namespace Drarovex.MultiTerm.Conversion.Plugins.Mt5
 		/// <param name="name"></param>
 		/// <param name="type"></param>
 		/// <param name="tagValue"></param>
-		private void ReadTag(string line, out string name, out string type, out string tagValue)
+		private void ReadTag(string line, out string name, out string type, out string tagValue, StreamReader reader = null)
 		{
 			int pos = GetCloseBracket(line);
 			
@@ -841,12 +848,12 @@ namespace Drarovex.MultiTerm.Conversion.Plugins.Mt5
 			
 			tagValue = "";
 
-			// A value may span several lines. Lines are read from entryReader until one holds the
-			// closing tag, and are joined with "\r\n".
+			// A value may span several lines. Lines are read from reader, or else entryReader, until
+			// one holds the closing tag, and are joined with "\r\n".
 			while (line.LastIndexOf("</"+name+">") == -1)
 			{
 				tagValue += line + "\r\n";
-				line = entryReader.ReadLine();
+				line = (reader ?? entryReader).ReadLine();
 			}
 
 			tagValue += line;
@@ -927,11 +934,11 @@ namespace Drarovex.MultiTerm.Conversion.Plugins.Mt5
 				else 
 				{
 					// The date format is MM/DD/YY (at least on my machine; can differ).
-					int year = Int32.Parse(parts[0]);
-					// Two-digit years below 70 get "20", others "19": "05/12/03" gives
-					// "2005-12-03T" and "98/..." gives "1998-...".
-					parts[0] = ((year < 70 ? "20" : "19")+parts[0]);
-					formattedDateTime += parts[0]+"-"+parts[1]+"-"+parts[2]+"T";
+					int year = Int32.Parse(parts[2]);
+					// Two-digit years below 70 get "20", others "19": "12/03/05" gives
+					// "2005-12-03T" and ".../98" gives "1998-...".
+					parts[2] = ((year < 70 ? "20" : "19")+parts[2]);
+					formattedDateTime += parts[2]+"-"+parts[0]+"-"+parts[1]+"T";
 				}
 			}
 			catch (Exception)

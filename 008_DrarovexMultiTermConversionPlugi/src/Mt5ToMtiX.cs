@@ -80,7 +80,7 @@ namespace Drarovex.MultiTerm.Conversion.Plugins.Mt5
 				// directly.
 				mediaOrigin = inputFile.DirectoryName+"\\";
 				// For an output file "C:\out\terms.xml", pictures go to "C:\out\media_terms\".
-				mediaFolder = outputFile.DirectoryName+"\\media_"+outputFile.Name.Replace( outputFile.Extension, "" )+"\\";
+				mediaFolder = outputFile.DirectoryName+"\\media_"+Path.GetFileNameWithoutExtension( outputFile.Name )+"\\";
 
 				// Manual mode makes the levels from the entry structure, as the Definition page's
 				// OnNext does, so that they are there for a session loaded without the pages too.
@@ -379,6 +379,7 @@ namespace Drarovex.MultiTerm.Conversion.Plugins.Mt5
 			if ( this.reader != null && this.reader.FileName == this.conversionDefinition.InputFileName )
 				return;
 
+			if ( this.reader != null ) this.reader.Close();
 			this.reader = new Mt5Reader( this.conversionDefinition.InputFileName, this );
 
 			// On the first init, indexes and fields loaded from saved settings are kept; once

@@ -185,8 +185,8 @@ namespace Drarovex.MultiTerm.Client
 					{
 						key.SetValue("Server", regValue);
 					}
+					key.Close();
 				}
-				key.Close();
 			}
 			catch (Exception) 
 			{

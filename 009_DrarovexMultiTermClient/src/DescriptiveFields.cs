@@ -1,5 +1,6 @@
 using System.Xml;
 using System.Collections;
+using Drarovex.MultiTerm.Utility;
 
 namespace Drarovex.MultiTerm.Client
 {
@@ -73,7 +74,7 @@ namespace Drarovex.MultiTerm.Client
 				string text= ((XmlElement)xmlField["TextChild"]).InnerText;
 				// Takes the first definition whose TextChild equals the field's text. If none
 				// matches, DescriptiveField receives null.
-				XmlElement xmlFieldDef = (XmlElement)xmlFieldDefs.SelectSingleNode("Node[TextChild/text() = \"" + text + "\"]");
+				XmlElement xmlFieldDef = (XmlElement)xmlFieldDefs.SelectSingleNode("Node[TextChild/text() = " + XmlUtility.XPathLiteral(text) + "]");
 
 				items.Add(new DescriptiveField(xmlField, xmlFieldDef, level));
 			}

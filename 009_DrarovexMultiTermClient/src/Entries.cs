@@ -8,6 +8,7 @@ using MTPSDKTermbaseConnector = Drarovex.Interop.MtServerConnector.ITermbaseConn
 using MTPSDKCommon = Drarovex.Interop.MtCommon;
 
 using General = Drarovex.MultiTerm.Utility.General;
+using XmlUtility = Drarovex.MultiTerm.Utility.XmlUtility;
 
 namespace Drarovex.MultiTerm.Client
 {
@@ -162,7 +163,7 @@ namespace Drarovex.MultiTerm.Client
 				// On input the system element holds an entry class name. It is replaced by that
 				// class's id, or removed when no class has that name, so the default class is
 				// inserted below.
-				string filter = "ec[name/text() = '" + xmlSourceEntryClass.InnerText + "']";
+				string filter = "ec[name/text() = " + XmlUtility.XPathLiteral(xmlSourceEntryClass.InnerText) + "]";
 				XmlElement xmlTargetEntryClass = (XmlElement)this.xmlEntryClasses.DocumentElement.SelectSingleNode(filter);
 				if (xmlTargetEntryClass != null)
 					xmlSourceEntryClass.InnerText = xmlTargetEntryClass["id"].InnerText;

@@ -40,7 +40,8 @@ namespace Drarovex.MultiTerm.Client
 			{
 				for (int i=0; i < this.items.Length; i++)
 				{
-					if (this.items[i].TermbaseIndex.Label == label)
+					// A language group without a termbase index has no label to match.
+					if (this.items[i].TermbaseIndex != null && this.items[i].TermbaseIndex.Label == label)
 						return this.items[i];
 				}
 				return null;

@@ -242,22 +242,30 @@ namespace Drarovex.MultiTerm.Client
 			int encoding = 0;
 			// activated is set before the definition is built. Code that reads Termbase properties
 			// while the definition is built therefore returns at once from Activate instead of
-			// reconnecting. If Connect throws, the next access retries.
+			// reconnecting. If Connect or the definition throws, the next access retries.
 			termbaseConnector = connection.ServerConnector.Connect(termbaseInfo.Name, ref encoding);
 			activated = true;
 		
-			definition = new TermbaseDefinition(this);
+			try
+			{
+				definition = new TermbaseDefinition(this);
 
-			int entryClassIndex = 0;
-			string dummy = termbaseConnector.GetDefaultEntryClass(ref entryClassIndex);
-			// A non-empty name means entryClassIndex indexes a real entry class.
-			if (dummy != "")
-				defaultEntryClass = definition.EntryClasses[entryClassIndex];
+				int entryClassIndex = 0;
+				string dummy = termbaseConnector.GetDefaultEntryClass(ref entryClassIndex);
+				// A non-empty name means entryClassIndex indexes a real entry class.
+				if (dummy != "")
+					defaultEntryClass = definition.EntryClasses[entryClassIndex];
 
-			sourceIndex = definition.Indexes[0];
-			// Indexes must hold at least one entry. The target is the second index when there are
-			// two or more, else the same as the source.
-			targetIndex = definition.Indexes[definition.Indexes.Count > 1 ? 1 : 0];
+				sourceIndex = definition.Indexes[0];
+				// Indexes must hold at least one entry. The target is the second index when there are
+				// two or more, else the same as the source.
+				targetIndex = definition.Indexes[definition.Indexes.Count > 1 ? 1 : 0];
+			}
+			catch
+			{
+				activated = false;
+				throw;
+			}
 		}
 
 		private void Init(string name, Connection connection, ITermbaseConnector termbaseConnector)

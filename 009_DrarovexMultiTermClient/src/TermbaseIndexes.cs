@@ -1,5 +1,6 @@
 using System.Xml;
 using System.Collections;
+using Drarovex.MultiTerm.Utility;
 
 namespace Drarovex.MultiTerm.Client
 {
@@ -68,8 +69,8 @@ namespace Drarovex.MultiTerm.Client
 
 				// An index is readable or writable when an index element whose name equals the
 				// label appears in the matching list.
-				bool readAccessOK = xmlReadIndexes.DocumentElement.SelectSingleNode("index[name/text() = \"" + label + "\"]") != null;
-				bool writeAccessOK = xmlWriteIndexes.DocumentElement.SelectSingleNode("index[name/text() = \"" + label + "\"]") != null;
+				bool readAccessOK = xmlReadIndexes.DocumentElement.SelectSingleNode("index[name/text() = " + XmlUtility.XPathLiteral(label) + "]") != null;
+				bool writeAccessOK = xmlWriteIndexes.DocumentElement.SelectSingleNode("index[name/text() = " + XmlUtility.XPathLiteral(label) + "]") != null;
 
 				this.indexes[i] = new TermbaseIndex(label, locale, DataTypes.GetPermissionType(readAccessOK, writeAccessOK));
 			}

@@ -95,9 +95,12 @@ namespace Drarovex.MultiTerm.Client
 			{
 				if(catalogObject.ReadWrite != 0)
 				{
-					// The loaded file also replaces the cached Content.
+					// As in TermbaseObjects.Add, the file's Output element (SaveToFile writes it beside
+					// name and description) is stored, and also replaces the cached Content.
+					XmlDocument xmlFile = new XmlDocument();
+					xmlFile.Load(fileName);
 					xmlContent = new XmlDocument();
-					xmlContent.Load(fileName);
+					xmlContent.LoadXml(xmlFile.DocumentElement["Output"].OuterXml);
 
 					catalogObject.XMLDescription = xmlContent.InnerXml;
 				}
@@ -110,7 +113,7 @@ namespace Drarovex.MultiTerm.Client
 			{
 				if(catalogObject.ReadWrite != 0)
 				{
-					catalogObject.XMLDescription = xmlContent.InnerXml;
+					catalogObject.XMLDescription = Content.InnerXml;
 				}
 			}
 		}
@@ -173,10 +176,13 @@ namespace Drarovex.MultiTerm.Client
 				}
 		}
 
+		/// <summary>
+		/// Definition-backed objects have no catalog permission to check, as in EditWithWizard.
+		/// </summary>
 		public bool IsReadOnly 
 		{ 
 			get {
-				return catalogObject.ReadWrite == 0;
+				return catalogObject != null && catalogObject.ReadWrite == 0;
 			}
 		}
 		#endregion Public properties

@@ -183,16 +183,20 @@ namespace Drarovex.MultiTerm.Client
 			return items;
 		}
 
+		/// <summary>
+		/// A type without objects gives an empty collection; one that the catalog does not list
+		/// (GetCatalogObjects gives null) cannot be read.
+		/// </summary>
 		private void InitItems(ICatalogObjects catalogObjects) 
 		{
+			if(catalogObjects == null) 
+			{
+				throw new Exception(Drarovex.MultiTerm.Utility.General.GetStringFromResource(Application.sErrorResourceId, "ErrorTermbaseObjectsInitItems"));
+			}
 			items = new TermbaseObject[catalogObjects.Count];
 			for (int i = 0; i < catalogObjects.Count; i++) 
 			{
 				items[i] = new TermbaseObject(catalogObjects.GetAt(i), this, objectsType);
-			}
-			if(catalogObjects.Count == 0) 
-			{
-				throw new Exception(Drarovex.MultiTerm.Utility.General.GetStringFromResource(Application.sErrorResourceId, "ErrorTermbaseObjectsInitItems"));
 			}
 		}
 		

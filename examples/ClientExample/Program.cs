@@ -152,7 +152,7 @@ namespace ClientExample
 			for (int i = 0; i < lists.Length; i++)
 			{
 				Console.Write("  " + kinds[i] + ":");
-				foreach (TermbaseObject item in GetItems(lists[i]))
+				foreach (TermbaseObject item in lists[i])
 					Console.Write(" " + item.Name);
 				Console.WriteLine();
 			}
@@ -166,32 +166,13 @@ namespace ClientExample
 		}
 
 		/// <summary>
-		/// The client throws ErrorTermbaseObjectsInitItems for a type without objects.
-		/// </summary>
-		static TermbaseObject[] GetItems(TermbaseObjects objects)
-		{
-			try
-			{
-				TermbaseObject[] items = new TermbaseObject[objects.Count];
-				for (int i = 0; i < items.Length; i++)
-					items[i] = objects[i];
-				return items;
-			}
-			catch (Exception)
-			{
-				return new TermbaseObject[0];
-			}
-		}
-
-		/// <summary>
 		/// The object of that name, added from a document when it is not there (its Output element
 		/// holds one setting: see the server stand-in's Common.cs).
 		/// </summary>
 		static TermbaseObject GetObject(TermbaseObjects objects, string name, string setting, string value)
 		{
-			foreach (TermbaseObject item in GetItems(objects))
-				if (item.Name == name)
-					return item;
+			if (objects[name] != null)
+				return objects[name];
 			XmlDocument xmlObject = new XmlDocument();
 			xmlObject.LoadXml("<object><name/><description/><Output/></object>");
 			xmlObject.DocumentElement["Output"].AppendChild(xmlObject.CreateElement(setting)).InnerText = value;

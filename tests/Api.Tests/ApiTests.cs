@@ -59,9 +59,13 @@ namespace Drarovex.MultiTerm.Tests
 			Main api = new Main(Plugins());
 			ConversionDefinition definition = api.Create(Session());
 
+			// The Process page's controls are changed from the wizard's thread only.
+			Control.CheckForIllegalCrossThreadCalls = true;
 			string[] shown = RunWizard(delegate { api.ProcessWithWizard(definition); }, "finishButton");
+			Control.CheckForIllegalCrossThreadCalls = false;
 
 			Assert.Equal(new[] { "IntroPage", "OptionPage", "SummaryPage", "ProcessPage", "FinishPage" }, shown);
+			Assert.Equal(ProcessStyles.PerformProcessOnly, api.ProcessStyle);
 			Assert.Equal(2, Load(definition.OutputFileName).SelectNodes("/mtf/conceptGrp").Count);
 			Assert.True(File.Exists(definition.DefinitionFileName));
 			Assert.Equal("2", Load(definition.LogFileName).SelectSingleNode("/log/item[@type='EntryCount']").InnerText);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.IO;
 using System.Runtime.InteropServices;
 using System.Xml;
 using Drarovex.MultiTerm.Client;
@@ -87,6 +88,38 @@ namespace Drarovex.MultiTerm.Tests
 			Assert.Equal(1, merged.SelectNodes("//language[@type = 'English']/../termGrp").Count);
 			Assert.Equal(1, merged.SelectNodes("conceptGrp/descripGrp").Count);
 			Assert.True(entry.LockInfo.IsLocked);
+		}
+
+		[Fact]
+		public void IndexLookupPassesOverLanguageGroupsWithoutAnIndex()
+		{
+			Termbase termbase = CreateSample(Login("super", "super"), "Sample");
+			termbase.Entries.Add(Concept("English", "car", "German", "Auto"));
+			// The definition loses its English index: its wizard, cancelled, keeps the one it was given.
+			XmlDocument definition = new XmlDocument();
+			definition.Load(DefinitionFile());
+			XmlNode english = definition.SelectSingleNode("//Languages/ItemText[. = 'English']");
+			english.ParentNode.RemoveChild(english.PreviousSibling);
+			english.ParentNode.RemoveChild(english);
+			definition.Save(Path.Combine(folder, "German.xdt"));
+			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+			timer.Interval = 100;
+			timer.Tick += delegate
+			{
+				if (System.Windows.Forms.Application.OpenForms.Count > 0)
+					System.Windows.Forms.Application.OpenForms[0].DialogResult = System.Windows.Forms.DialogResult.Cancel;
+			};
+			timer.Start();
+			termbase.Definition.EditWithWizard(Path.Combine(folder, "German.xdt"));
+			timer.Dispose();
+
+			Application nextRun = new Application();
+			nextRun.Connections[0].UserName = "super";
+			nextRun.Connections[0].Password = "super";
+			nextRun.Connections[0].Login();
+			Entry entry = nextRun.Termbases[0].Entries.GetEntry(1);
+			Assert.Null(entry.Indexes[0].TermbaseIndex);
+			Assert.Same(entry.Indexes[1], entry.Indexes["German"]);
 		}
 
 		[Fact]

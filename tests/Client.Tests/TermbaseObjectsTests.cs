@@ -36,7 +36,7 @@ namespace Drarovex.MultiTerm.Tests
 		public void AddFromDocumentAndFileUpdateSaveAndDelete()
 		{
 			Termbase termbase = CreateSample(Login("super", "super"), "Sample");
-			Assert.Equal(Message("ErrorTermbaseObjectsInitItems"), Assert.Throws<Exception>(() => termbase.FilterDefinitions.Count).Message);
+			Assert.Equal(0, termbase.FilterDefinitions.Count);
 			TermbaseObject filter = termbase.FilterDefinitions.Add("Cars", "car terms", Object("<Term>car</Term>"));
 			Assert.Equal("car terms", filter.Description);
 			Assert.ThrowsAny<COMException>(() => termbase.FilterDefinitions.Add("Cars", "", Object("")));
@@ -52,7 +52,7 @@ namespace Drarovex.MultiTerm.Tests
 			Assert.Equal("bus", termbase.FilterDefinitions["Copy"].Content.DocumentElement["Term"].InnerText);
 			copy.UpdateFromFile(file);
 			termbase.Refresh();
-			Assert.Equal("car", termbase.FilterDefinitions["Copy"].Content.SelectSingleNode("//Term").InnerText);
+			Assert.Equal("car", termbase.FilterDefinitions["Copy"].Content.DocumentElement["Term"].InnerText);
 
 			termbase.FilterDefinitions.Delete(copy);
 			Assert.Equal(1, termbase.FilterDefinitions.Count);

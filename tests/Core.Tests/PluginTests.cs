@@ -15,7 +15,8 @@ namespace Drarovex.MultiTerm.Tests
 
 			Assert.Equal(1, conversion.Count);
 			Assert.IsType<SessionPlugin>(conversion[0]);
-			Assert.Equal(2, all.Count);
+			// The Other and Export plug-ins; BrokenPlugin, which cannot be created, is passed over.
+			Assert.Equal(3, all.Count);
 			Assert.Same(conversion[0], all["Session test"]);
 		}
 	}

@@ -79,4 +79,21 @@ namespace Drarovex.MultiTerm.Tests
 		public void Save(DataHelper dataHelper) { }
 		public void Load(DataHelper dataHelper) { }
 	}
+
+	/// <summary>
+	/// A plug-in from MtiX to another format.
+	/// </summary>
+	public class ExportPlugin : OtherPlugin, IPlugin, IMtiXToOther
+	{
+		public new string Name { get { return "Export"; } }
+		public void Execute(System.Xml.XmlDocument xmlEntry) { }
+	}
+
+	/// <summary>
+	/// A plug-in type that PluginManager cannot create: it has no parameterless constructor.
+	/// </summary>
+	public class BrokenPlugin : OtherPlugin
+	{
+		public BrokenPlugin(string name) { }
+	}
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Windows.Forms;
 using Drarovex.MultiTerm.Conversion.Api;
 using Drarovex.MultiTerm.Conversion.Wizard;
 using Drarovex.MultiTerm.Wizard;
@@ -11,12 +12,7 @@ namespace Drarovex.MultiTerm.Tests
 		[Fact]
 		public void PluginPagesGoBeforeSummaryAndLeaveAgain()
 		{
-			ConversionDefinition definition = new ConversionDefinition();
-			definition.ConversionPlugins = TestPlugins.Manager()["Drarovex.MultiTerm.Conversion.Api.IConversionPlugin"];
-			ConversionWizard wizard = new ConversionWizard();
-			wizard.Definition = definition;
-			wizard.ProcessHost = new Main(definition.ConversionPlugins);
-			wizard.Init();
+			ConversionWizard wizard = Wizard("Drarovex.MultiTerm.Conversion.Api.IConversionPlugin");
 			WizardPageCollection pages = new WizardPageCollection();
 			pages.Add(new WizardPage());
 			pages[0].Name = "HeaderPage";
@@ -32,6 +28,31 @@ namespace Drarovex.MultiTerm.Tests
 			Assert.Equal(new[] { "IntroPage", "OptionPage", "PluginsPage", "InputPage", "SummaryPage", "ProcessPage",
 				"FinishPage" }, Keys(wizard.Pages));
 			wizard.Dispose();
+		}
+
+		[Fact]
+		public void PluginsPageSelectsAFromMtiXPluginWhenNoOtherIsInstalled()
+		{
+			ConversionWizard wizard = Wizard("Drarovex.MultiTerm.Plugins.IMtiXToOther");
+
+			TreeNode node = ((TreeView)wizard.Pages["PluginsPage"].Controls.Find("treeView1", true)[0]).Nodes[0].Nodes[0];
+			Assert.Equal("Export", node.Text);
+			Assert.Equal(2, node.ImageIndex);
+			wizard.Dispose();
+		}
+
+		/// <summary>
+		/// An initialised wizard with the test plug-ins that have the interface.
+		/// </summary>
+		private static ConversionWizard Wizard(string interfaceName)
+		{
+			ConversionDefinition definition = new ConversionDefinition();
+			definition.ConversionPlugins = TestPlugins.Manager()[interfaceName];
+			ConversionWizard wizard = new ConversionWizard();
+			wizard.Definition = definition;
+			wizard.ProcessHost = new Main(definition.ConversionPlugins);
+			wizard.Init();
+			return wizard;
 		}
 
 		private static string[] Keys(WizardPageCollection pages)

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Windows.Forms;
 using System.Xml;
@@ -72,14 +73,15 @@ namespace Drarovex.MultiTerm.Tests
 		/// <summary>
 		/// The wizard's steps from the Input page on: the plug-in's pages are added to a controller,
 		/// Init reads the export through the converter tool, the Header page picks the locales.
+		/// When given, showHeader shows the Header page in place of its plain OnShow.
 		/// </summary>
-		static Mt5ToMtiX Start(string export, bool manual)
+		static Mt5ToMtiX Start(string export, bool manual, string output = "out.xml", Action<Mt5ToMtiX, WizardPage> showHeader = null)
 		{
 			string dir = Path.Combine(Path.GetTempPath(), "mt5-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(dir);
 			ConversionDefinition definition = new ConversionDefinition();
 			definition.InputFileName = Path.Combine(dir, "export.txt");
-			definition.OutputFileName = Path.Combine(dir, "out.xml");
+			definition.OutputFileName = Path.Combine(dir, output);
 			definition.DefinitionFileName = Path.Combine(dir, "out.xdt");
 			File.WriteAllText(definition.InputFileName, export);
 			Mt5ToMtiX plugin = new Mt5ToMtiX();
@@ -93,7 +95,7 @@ namespace Drarovex.MultiTerm.Tests
 			}
 			plugin.Init();
 			WizardPage header = plugin.Pages["HeaderPluginPage"];
-			header.OnShow();
+			if (showHeader != null) showHeader(plugin, header); else header.OnShow();
 			((CheckBox)header.Controls.Find("manualCheck", true)[0]).Checked = manual;
 			Assert.True(header.OnNext());
 			Assert.Equal(manual, controller.Pages["DefinitionPluginPage"].Enabled);
@@ -215,7 +217,7 @@ namespace Drarovex.MultiTerm.Tests
 <transac type=""origination"">ALICE</transac>
 </transacGrp>
 <transacGrp>
-<date>05.01.2000 - 08:15:00</date>
+<date>01/05/00 - 08:15:00</date>
 <transac type=""modification"">BOB</transac>
 </transacGrp>
 <system type=""entryClass"">1</system>
@@ -230,11 +232,17 @@ namespace Drarovex.MultiTerm.Tests
 <descrip type=""Status"">new</descrip>
 </languageGrp>
 </conceptEntry>
+</mtf>
 ";
 			XmlDocument xdt;
-			XmlElement entry = Process(Start(export, false), out xdt)[0].DocumentElement;
+			XmlDocument[] entries = Process(Start(export, false, "out"), out xdt);
+			XmlElement entry = entries[0].DocumentElement;
 
+			// The closing line after the last entry ends the entries.
+			Assert.Single(entries);
 			Assert.Equal("1999-12-24T00:00:00", Text(entry, "transacGrp[transac/@type='origination']/date"));
+			// MM/DD/YY
+			Assert.Equal("2000-01-05T08:15:00", Text(entry, "transacGrp[transac/@type='modification']/date"));
 			// No text field before it: the picklist stays at the entry.
 			Assert.Equal("new", Text(entry, "descripGrp/descrip[@type='Status']"));
 			XmlNode term = entry.SelectSingleNode("languageGrp/termGrp");
@@ -242,6 +250,29 @@ namespace Drarovex.MultiTerm.Tests
 			Assert.Equal("CAROL|2001-03-07T12:00:00", Texts(term, "transacGrp[transac/@type='origination']/*"));
 			Assert.Equal("BOB|2001-03-07T12:00:00", Texts(term, "transacGrp[transac/@type='modification']/*"));
 			Assert.Null(entry.SelectSingleNode("//descrip[@type='Created by' or @type='Changed on']"));
+		}
+
+		[Fact]
+		public void HeaderPageSetsTheSelectedFieldAndKeepsUnknownLocales()
+		{
+			string export = Export.Replace("<fieldGrp>\n", "<fieldGrp>\n<textField>Graphic</textField>\n");
+			Mt5ToMtiX plugin = Start(export, false, showHeader: delegate(Mt5ToMtiX mt5, WizardPage header)
+			{
+				// A locale code that no listed language has, as a saved session can hold it.
+				mt5.DefinitionBuilder.Indexes[1].Locale = "XX";
+				header.OnShow();
+				((ListBox)header.Controls.Find("fieldList", true)[0]).SelectedItem = "Definition";
+				ComboBox locales = (ComboBox)header.Controls.Find("locale1Combo", true)[0];
+				locales.SelectedIndex = locales.FindStringExact(CultureInfo.GetCultureInfo("de").DisplayName);
+			});
+			Assert.Equal("DE", plugin.DefinitionBuilder.DescriptiveFields["Definition"].Locale);
+			Assert.Equal("XX", plugin.DefinitionBuilder.Indexes[1].Locale);
+			plugin.Dispose();
+
+			// Picture fields only: the field list stays empty.
+			plugin = Start(export.Replace("<textField>Definition</textField>\n", "").Replace("<attrField>Subject</attrField>\n<picklist>Law</picklist>\n<picklist>Medicine</picklist>\n", ""), false);
+			Assert.Equal(0, ((ListBox)plugin.Pages["HeaderPluginPage"].Controls.Find("fieldList", true)[0]).Items.Count);
+			plugin.Dispose();
 		}
 	}
 }

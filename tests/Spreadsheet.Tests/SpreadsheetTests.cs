@@ -3,6 +3,7 @@ using System.Collections;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
 using System.Xml;
@@ -27,7 +28,7 @@ namespace Drarovex.MultiTerm.Tests
 		public void CsvFileConvertsToMtiXAndDefinition()
 		{
 			string input = Path.Combine(TempFolder(), "terms.csv");
-			File.WriteAllText(input, "English,German,Note,Note\nhouse,Haus,building,dwelling\n\ncar,Auto,,vehicle\n", Encoding.UTF8);
+			File.WriteAllText(input, "English,German,Note,Note\nhouse,Haus,building,dwelling\n\ncar,Auto,,vehicle\n,,no terms,\n", Encoding.UTF8);
 			CsvToMtiX plugin = new CsvToMtiX();
 			ConversionDefinition definition = Start(plugin, input);
 
@@ -47,9 +48,11 @@ namespace Drarovex.MultiTerm.Tests
 			AddFieldsToEntryLevel(plugin.Pages["DefinitionPluginPage"], 2);
 
 			XmlDocument mtix, xdt;
-			Assert.Equal(2, Convert(plugin, definition, out mtix, out xdt));
+			Assert.Equal(3, Convert(plugin, definition, out mtix, out xdt));
 
 			XmlNodeList entries = mtix.SelectNodes("/mtf/conceptGrp");
+			// Both language groups without a term are left out.
+			Assert.Equal(0, entries[2].SelectNodes("languageGrp").Count);
 			Assert.Equal(new[] { "building", "dwelling" }, Texts(entries[0], "descripGrp/descrip[@type='Note']"));
 			Assert.Equal(new[] { "house" }, Texts(entries[0], "languageGrp[language/@type='English' and language/@lang='EN-US']/termGrp/term"));
 			Assert.Equal(new[] { "Haus" }, Texts(entries[0], "languageGrp[language/@type='German' and language/@lang='DE']/termGrp/term"));
@@ -151,6 +154,29 @@ namespace Drarovex.MultiTerm.Tests
 				fields.GetProperty(key, out field);
 			field.GetProperty("label", out label);
 			Assert.Equal("Note", label);
+		}
+
+		[Fact]
+		public void CsvReaderCountsConsecutiveSeparatorsAsOneBeforeTheColumnLimit()
+		{
+			string input = Path.Combine(TempFolder(), "terms.csv");
+			File.WriteAllText(input, "house,,Haus,,a building,old\n");
+			CsvReader reader = new CsvReader(input);
+			reader.Separator = new[] { ',' };
+			reader.ColumnCount = 3;
+			reader.ConsecutiveAsOne = true;
+			Assert.Equal(new[] { "house", "Haus", "a building,old" }, reader.GetNextLine());
+			reader.Close();
+		}
+
+		[Fact]
+		public void LanguageControlEventsRemoveNothingBeforeAnAdd()
+		{
+			Assembly controls = typeof(TControlsLib.LcidConverterClass).Assembly;
+			object combo = Activator.CreateInstance(controls.GetType("TControlsLib._ILangComboEvents_EventProvider"), new object[] { null });
+			combo.GetType().GetMethod("remove_OnSelectionChanged").Invoke(combo, new object[] { new TControlsLib._ILangComboEvents_OnSelectionChangedEventHandler(delegate { }) });
+			object list = Activator.CreateInstance(controls.GetType("TControlsLib._IHtmlListEvents_EventProvider"), new object[] { null });
+			list.GetType().GetMethod("remove_OnDblClick").Invoke(list, new object[] { new TControlsLib._IHtmlListEvents_OnDblClickEventHandler(delegate { }) });
 		}
 
 		[Fact]

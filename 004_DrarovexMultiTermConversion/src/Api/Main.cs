@@ -224,6 +224,7 @@ namespace Drarovex.MultiTerm.Conversion.Api
                 while ( plugin.PostProcess() )
                 {
                 }
+                plugin.ActionProgress -= new ActionProgressHandler( this.OnActionProgress );
 
                 // A null result means no definition file is written.
                 XmlDocument conversionDefinition = plugin.CreateTermbaseDefinition();

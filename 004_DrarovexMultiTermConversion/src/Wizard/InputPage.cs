@@ -318,7 +318,7 @@ namespace Drarovex.MultiTerm.Conversion.Wizard
 		{
 			ConversionWizard controller =(ConversionWizard) WizardController;
 
-			OpenFileDialog dialog = new OpenFileDialog();
+			SaveFileDialog dialog = new SaveFileDialog();
 			dialog.Filter = Localization.GetString("logOutputFilter");
 
 			if(dialog.ShowDialog()==DialogResult.OK)

@@ -51,9 +51,10 @@ namespace Drarovex.MultiTerm.Conversion.Wizard
         {
             Drarovex.MultiTerm.Conversion.Wizard.ConversionWizard wizard = (Drarovex.MultiTerm.Conversion.Wizard.ConversionWizard)this.WizardController;
 
-            // Checked maps to PerformProcess, so a PerformProcessOnly style is replaced by it when
-            // leaving this page.
-            wizard.ProcessHost.ProcessStyle = processCheck.Checked ? Drarovex.MultiTerm.Conversion.Api.ProcessStyles.PerformProcess : Drarovex.MultiTerm.Conversion.Api.ProcessStyles.NoProcess;
+            // Unchecked maps to NoProcess and checked to PerformProcess, unless a process style is
+            // already set: a PerformProcessOnly style is kept.
+            if ( !processCheck.Checked || wizard.ProcessHost.ProcessStyle == Drarovex.MultiTerm.Conversion.Api.ProcessStyles.NoProcess )
+                wizard.ProcessHost.ProcessStyle = processCheck.Checked ? Drarovex.MultiTerm.Conversion.Api.ProcessStyles.PerformProcess : Drarovex.MultiTerm.Conversion.Api.ProcessStyles.NoProcess;
             // The new style is stored before the pages are re-enabled.
             wizard.EnablePages();
 

@@ -484,8 +484,8 @@ namespace Drarovex.MultiTerm.Conversion.Wizard
 				AddPluginToTree(plugins[i]);
 			}
 			
-			// Select first node
-			selectedNode = toMtixNode.Nodes[0];
+			// Select first node, from the "from" group when there is no "to" plugin
+			selectedNode = toMtixNode.Nodes.Count > 0 ? toMtixNode.Nodes[0] : fromMtixNode.Nodes[0];
 			SelectTreeNode(true);
 			
 			// Applying treeView settings
@@ -653,6 +653,7 @@ namespace Drarovex.MultiTerm.Conversion.Wizard
 		protected override void Dispose(bool disposing)
 		{
 			DisposeAnimationFrames();
+			base.Dispose(disposing);
 		}
 
 		#region Component Designer generated code
@@ -706,6 +707,13 @@ namespace Drarovex.MultiTerm.Conversion.Wizard
 
 		private void OnProgress(int percentage, ProcessStages processStage)
 		{
+			// Reports come from the conversion thread; the controls are changed on the wizard's.
+			if (this.InvokeRequired)
+			{
+				this.Invoke(new ConversionProgressHandler(OnProgress), new object[] { percentage, processStage });
+				return;
+			}
+
 			switch (processStage)
 			{
 				case ProcessStages.PreProcess:
@@ -760,7 +768,7 @@ namespace Drarovex.MultiTerm.Conversion.Wizard
 					Graphics graphics = animationHolder.CreateGraphics();
 					// Cleared to the control colour first because the frames have transparent
 					// areas.
-					graphics.FillRectangle(new SolidBrush(Color.FromKnownColor(KnownColor.Control)),0,0,animationHolder.Width,animationHolder.Height);
+					graphics.FillRectangle(SystemBrushes.Control,0,0,animationHolder.Width,animationHolder.Height);
 					graphics.DrawImage(frames[frameIndex++], 0, 0);
 					graphics.Dispose();
 				

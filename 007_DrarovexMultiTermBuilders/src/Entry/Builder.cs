@@ -1,6 +1,7 @@
 using System;
 using System.Xml;
 using Drarovex.MultiTerm.Builders.TermbaseDefinition;
+using Drarovex.MultiTerm.Utility;
 
 namespace Drarovex.MultiTerm.Builders.Entry
 {
@@ -64,9 +65,11 @@ namespace Drarovex.MultiTerm.Builders.Entry
 			XmlNodeList languageGroupElementList = xmlObjectElement.SelectNodes("languageGrp");
 
 			// A language group whose terms were all empty has no termGrp and is dropped, together
-			// with any index fields it held.
-			foreach (XmlElement languageGroupElement in languageGroupElementList)
+			// with any index fields it held. The list is walked from its end by index, since
+			// removing a node ends an enumeration of the list.
+			for (int i = languageGroupElementList.Count - 1; i >= 0; i--)
 			{
+				XmlElement languageGroupElement = (XmlElement)languageGroupElementList[i];
 				if (languageGroupElement.SelectNodes("termGrp").Count == 0)
 				{
 					xmlObjectElement.RemoveChild(languageGroupElement);
@@ -113,7 +116,7 @@ namespace Drarovex.MultiTerm.Builders.Entry
 				string label = TermbaseDefinition.Builder.RemoveDuplicateMarks(index.Label);
 				// Indexes whose stripped labels match share one languageGrp, and the locale of the
 				// first such index is kept.
-				XmlElement languageGroupElement = (XmlElement)xmlParent.SelectSingleNode("languageGrp[language/@type = \"" + label + "\"]");
+				XmlElement languageGroupElement = (XmlElement)xmlParent.SelectSingleNode("languageGrp[language/@type = " + XmlUtility.XPathLiteral(label) + "]");
 				if (languageGroupElement == null)
 				{
 					languageGroupElement = xmlParent.OwnerDocument.CreateElement("languageGrp");

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Xml;
+using Drarovex.MultiTerm.Utility;
 
 namespace Drarovex.MultiTerm.Builders.TermbaseDefinition
 {
@@ -265,7 +266,7 @@ namespace Drarovex.MultiTerm.Builders.TermbaseDefinition
 				string label = this.fields[field.Label].RenamedLabel;
 				string nodeText = RemoveDuplicateMarks(label);
 
-				object c = xmlParent.SelectSingleNode("Node/TextChild[text() = \"" + nodeText + "\"]");
+				object c = xmlParent.SelectSingleNode("Node/TextChild[text() = " + XmlUtility.XPathLiteral(nodeText) + "]");
 				if (c == null)
 				{
 					CreateTreeNode(xmlParent, nodeText, 1, 0, 1);
@@ -294,7 +295,7 @@ namespace Drarovex.MultiTerm.Builders.TermbaseDefinition
 		{
 			string nodeText = RemoveDuplicateMarks(index.RenamedLabel);
 
-			object c = xmlParent.SelectSingleNode("ItemText[text() = \"" + nodeText + "\"]");
+			object c = xmlParent.SelectSingleNode("ItemText[text() = " + XmlUtility.XPathLiteral(nodeText) + "]");
 			if (c != null)
 				return;
 
@@ -329,7 +330,7 @@ namespace Drarovex.MultiTerm.Builders.TermbaseDefinition
 			string label = fields[field.Label].RenamedLabel;
 			string nodeText = RemoveDuplicateMarks(label);
 
-			object c = xmlParent.SelectSingleNode("Node/TextChild[text() = \"" + nodeText + "\"]");
+			object c = xmlParent.SelectSingleNode("Node/TextChild[text() = " + XmlUtility.XPathLiteral(nodeText) + "]");
 			if (c != null)
 				return;
 

@@ -423,6 +423,7 @@ namespace Drarovex.MultiTerm.Conversion.Plugins.Mt5.Gui
 			    parent.Definition.KeepHistory	= advancedForm.KeepHistory;
 			    parent.Definition.UseIndexLocale = advancedForm.UseIndexLocale;
 			}
+			advancedForm.Dispose();
 		}
 	}
 }

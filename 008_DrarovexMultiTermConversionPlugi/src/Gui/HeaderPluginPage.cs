@@ -95,10 +95,10 @@ namespace Drarovex.MultiTerm.Conversion.Plugins.Mt5.Gui
 				}
 			}
 
-			// Setting the selection raises SelectedIndexChanged, which shows that item's locale.
-			// Both lists must hold at least one entry or this throws.
-			indexList.SelectedIndex = 0;
-			fieldList.SelectedIndex = 0;
+			// Setting the selection raises SelectedIndexChanged, which shows that item's locale. An
+			// empty list keeps no selection.
+			if( indexList.Items.Count > 0 ) indexList.SelectedIndex = 0;
+			if( fieldList.Items.Count > 0 ) fieldList.SelectedIndex = 0;
 				
 			// A locale that is not in the combo leaves it at -1. Selecting the first language also
 			// writes that language into the selected index.
@@ -355,8 +355,9 @@ namespace Drarovex.MultiTerm.Conversion.Plugins.Mt5.Gui
 		
 		private void localeCombo_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
-		    // Skip a cleared selection so the locale of the current item is not overwritten.
-		    if( localeCombo.SelectedIndex == -1 )
+		    // Skip a cleared selection so the locale of the current item is not overwritten, and
+		    // an empty index list.
+		    if( localeCombo.SelectedIndex == -1 || indexList.SelectedIndex == -1 )
 		        return;
 		    
 		    TermbaseDefinition.Index index = parent.DefinitionBuilder.Indexes[indexList.SelectedIndex];
@@ -367,7 +368,8 @@ namespace Drarovex.MultiTerm.Conversion.Plugins.Mt5.Gui
 		
 		private void fieldList_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
-		    TermbaseDefinition.DescriptiveField fld = parent.DefinitionBuilder.DescriptiveFields[fieldList.SelectedIndex];
+		    // Picture fields are left out of the list, so the field is found by its label.
+		    TermbaseDefinition.DescriptiveField fld = parent.DefinitionBuilder.DescriptiveFields[(string)fieldList.SelectedItem];
 			locale1Combo.SelectedIndex = locale1Combo.FindStringExact( fld.Locale );
 		}
 		
@@ -375,10 +377,10 @@ namespace Drarovex.MultiTerm.Conversion.Plugins.Mt5.Gui
 		
 		private void locale1Combo_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
-		    if( locale1Combo.SelectedIndex == -1 )
+		    if( locale1Combo.SelectedIndex == -1 || fieldList.SelectedIndex == -1 )
 		        return;
 
-			TermbaseDefinition.DescriptiveField fld = parent.DefinitionBuilder.DescriptiveFields[fieldList.SelectedIndex];
+			TermbaseDefinition.DescriptiveField fld = parent.DefinitionBuilder.DescriptiveFields[(string)fieldList.SelectedItem];
 		    fld.Locale = (string)locale1Combo.Items[locale1Combo.SelectedIndex];
 		}
 		
@@ -511,8 +513,9 @@ namespace Drarovex.MultiTerm.Conversion.Plugins.Mt5.Gui
 		    if( locale != "" )
 		    {
 		        // If a locale is already set we convert locales to display names or
-		        // the other way round.
-		        locale = reverse ? (string)revLocales[locale] : (string)locales[locale];
+		        // the other way round. A locale that is not in the map is kept as it is.
+		        string mapped = reverse ? (string)revLocales[locale] : (string)locales[locale];
+		        if( mapped != null ) locale = mapped;
 		    }
 		    else
 		    {
