@@ -428,8 +428,9 @@ namespace Drarovex.MultiTerm.Wizard
 		{
 			if (e.KeyCode == Keys.Escape)
 			{
+				// As with the Cancel button, setting the result closes the modal dialog, asking the
+				// page once.
 				this.DialogResult = DialogResult.Cancel;
-				Close();
 			}
 		}
 

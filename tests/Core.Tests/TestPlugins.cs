@@ -21,6 +21,15 @@ namespace Drarovex.MultiTerm.Tests
 	}
 
 	/// <summary>
+	/// A plug-in type that PluginManager cannot create: it has no parameterless constructor. It comes
+	/// first, before the plug-ins that can be created.
+	/// </summary>
+	public class BrokenPlugin : OtherPlugin
+	{
+		public BrokenPlugin(string name) { }
+	}
+
+	/// <summary>
 	/// A conversion plug-in whose settings hold a value, a number and a nested list of anonymous values.
 	/// </summary>
 	public class SessionPlugin : IPlugin, IConversionPlugin
@@ -87,13 +96,5 @@ namespace Drarovex.MultiTerm.Tests
 	{
 		public new string Name { get { return "Export"; } }
 		public void Execute(System.Xml.XmlDocument xmlEntry) { }
-	}
-
-	/// <summary>
-	/// A plug-in type that PluginManager cannot create: it has no parameterless constructor.
-	/// </summary>
-	public class BrokenPlugin : OtherPlugin
-	{
-		public BrokenPlugin(string name) { }
 	}
 }

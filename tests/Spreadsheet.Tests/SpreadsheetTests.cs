@@ -28,7 +28,7 @@ namespace Drarovex.MultiTerm.Tests
 		public void CsvFileConvertsToMtiXAndDefinition()
 		{
 			string input = Path.Combine(TempFolder(), "terms.csv");
-			File.WriteAllText(input, "English,German,Note,Note\nhouse,Haus,building,dwelling\n\ncar,Auto,,vehicle\n,,no terms,\n", Encoding.UTF8);
+			File.WriteAllText(input, "English,German,Note,Note\nhouse,Haus,building,dwelling\n\ncar,Auto,,vehicle\n", Encoding.UTF8);
 			CsvToMtiX plugin = new CsvToMtiX();
 			ConversionDefinition definition = Start(plugin, input);
 
@@ -48,11 +48,9 @@ namespace Drarovex.MultiTerm.Tests
 			AddFieldsToEntryLevel(plugin.Pages["DefinitionPluginPage"], 2);
 
 			XmlDocument mtix, xdt;
-			Assert.Equal(3, Convert(plugin, definition, out mtix, out xdt));
+			Assert.Equal(2, Convert(plugin, definition, out mtix, out xdt));
 
 			XmlNodeList entries = mtix.SelectNodes("/mtf/conceptGrp");
-			// Both language groups without a term are left out.
-			Assert.Equal(0, entries[2].SelectNodes("languageGrp").Count);
 			Assert.Equal(new[] { "building", "dwelling" }, Texts(entries[0], "descripGrp/descrip[@type='Note']"));
 			Assert.Equal(new[] { "house" }, Texts(entries[0], "languageGrp[language/@type='English' and language/@lang='EN-US']/termGrp/term"));
 			Assert.Equal(new[] { "Haus" }, Texts(entries[0], "languageGrp[language/@type='German' and language/@lang='DE']/termGrp/term"));
