@@ -598,6 +598,8 @@ namespace Drarovex.MultiTerm.Conversion.Wizard
 		private Bitmap[] frames;
 		private System.Windows.Forms.Label processLabel;
 		private bool runAnimation;
+		private int reportedPercentage;
+		private ProcessStages reportedStage;
 
 		public ProcessPage()
 		{
@@ -623,6 +625,7 @@ namespace Drarovex.MultiTerm.Conversion.Wizard
 			this.WizardController.EnableButtons(WizardButtons.Back, false);
 			this.WizardController.EnableButtons(WizardButtons.Next, false);
 			progressBar1.Value = 0;
+			reportedPercentage = -1;
 			// OnHide removes this with a new delegate instance. This works because delegates
 			// compare equal by target and method.
 			wizard.ProcessHost.Progress +=new ConversionProgressHandler(OnProgress);
@@ -707,10 +710,16 @@ namespace Drarovex.MultiTerm.Conversion.Wizard
 
 		private void OnProgress(int percentage, ProcessStages processStage)
 		{
-			// Reports come from the conversion thread; the controls are changed on the wizard's.
+			// Reports come from the conversion thread; the controls are changed on the wizard's,
+			// once for each new percentage or stage.
 			if (this.InvokeRequired)
 			{
-				this.Invoke(new ConversionProgressHandler(OnProgress), new object[] { percentage, processStage });
+				if (percentage != reportedPercentage || processStage != reportedStage)
+				{
+					reportedPercentage = percentage;
+					reportedStage = processStage;
+					this.Invoke(new ConversionProgressHandler(OnProgress), new object[] { percentage, processStage });
+				}
 				return;
 			}
 
