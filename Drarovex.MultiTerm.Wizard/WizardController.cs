@@ -526,7 +526,7 @@ namespace Drarovex.MultiTerm.Wizard
 			string wizPageTitle;
 
 			// Bits follow WizardPageStyle: 1 Title, 2 Description, 4 Picture.
-			if((currentPage.Style & 1) != 0)
+			if((currentPage.Style & (int) WizardPage.WizardPageStyle.Title) != 0)
 			{ 
 				wizPageTitle = " - " + currentPage.Title;
 			}
@@ -550,7 +550,7 @@ namespace Drarovex.MultiTerm.Wizard
 			pagePanel.BackColor = Color.FromKnownColor(KnownColor.Control);
 			splitterDown.BackColor = Color.FromKnownColor(KnownColor.Control);
 
-			if ((currentPage.Style & 4) != 0)
+			if ((currentPage.Style & (int) WizardPage.WizardPageStyle.Picture) != 0)
 			{
 				bigPicturePanel.Visible = true;
 				
@@ -565,8 +565,8 @@ namespace Drarovex.MultiTerm.Wizard
 				}
 			}
 
-			splitterUp.Visible = ((currentPage.Style & 2) != 0);
-			descriptionPanel.Visible = ((currentPage.Style & 2) != 0);
+			splitterUp.Visible = ((currentPage.Style & (int) WizardPage.WizardPageStyle.Description) != 0);
+			descriptionPanel.Visible = ((currentPage.Style & (int) WizardPage.WizardPageStyle.Description) != 0);
 
 			// Called last, so a page can change the buttons after this layout.
 			currentPage.OnShow();
