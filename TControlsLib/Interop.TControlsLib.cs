@@ -287,7 +287,7 @@ namespace TControlsLib
             // Init runs only from the add methods, so this lookup always happens inside the
             // caller's lock.
             m_ConnectionPointContainer.FindConnectionPoint(ref GUID, out connectionPoint);
-            m_ConnectionPoint = (UCOMIConnectionPoint)connectionPoint;
+            m_ConnectionPoint = connectionPoint;
             // A fresh list is created on every Init, so helpers from before a reset are never
             // reused.
             m_aEventSinkHelpers = new ArrayList();
@@ -467,7 +467,7 @@ namespace TControlsLib
                 60
             });
             m_ConnectionPointContainer.FindConnectionPoint(ref GUID, out connectionPoint);
-            m_ConnectionPoint = (UCOMIConnectionPoint)connectionPoint;
+            m_ConnectionPoint = connectionPoint;
             m_aEventSinkHelpers = new ArrayList();
         }
 

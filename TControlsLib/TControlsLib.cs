@@ -34,7 +34,7 @@ namespace TControlsLib
         /// </summary>
         [DispId(-4)]
         [return: MarshalAs(UnmanagedType.CustomMarshaler, MarshalType="System.Runtime.InteropServices.CustomMarshalers.EnumeratorToEnumVariantMarshaler, CustomMarshalers, Version=1.0.3300.0, Culture=neutral, PublicKeyToken=B03F5F7F11D50A3A")]
-        [TypeLibFunc((short)1)]
+        [TypeLibFunc(1)]
 		new IEnumerator GetEnumerator();
 		
         /// <summary>
@@ -105,21 +105,21 @@ namespace TControlsLib
         /// </summary>
         [DispId(1)]
         [return: MarshalAs(UnmanagedType.BStr)]
-        string Text([In, Optional, DefaultParameterValue((int)0)] int Lcid, [In, Optional, DefaultParameterValue((int)0)] int SubIndex);
+        string Text([In, Optional, DefaultParameterValue(0)] int Lcid, [In, Optional, DefaultParameterValue(0)] int SubIndex);
 
         /// <summary>
         /// Unlike Text, Lcid is required here and comes after the text, so positional arguments do
         /// not line up between the two methods.
         /// </summary>
         [DispId(3)]
-        void Add([In, MarshalAs(UnmanagedType.BStr)] string Text, [In] int Lcid, [In, Optional, DefaultParameterValue((int)0)] int SubIndex);
+        void Add([In, MarshalAs(UnmanagedType.BStr)] string Text, [In] int Lcid, [In, Optional, DefaultParameterValue(0)] int SubIndex);
 
         /// <summary>
         /// Lcid is required, while SubIndex defaults to 0 as in Text.
         /// </summary>
         [DispId(4)]
         [return: MarshalAs(UnmanagedType.BStr)]
-        string BestMatchingText([In] int Lcid, [In, Optional, DefaultParameterValue((int)0)] int SubIndex);
+        string BestMatchingText([In] int Lcid, [In, Optional, DefaultParameterValue(0)] int SubIndex);
 
         [DispId(8)]
         [return: MarshalAs(UnmanagedType.Interface)]
@@ -143,7 +143,7 @@ namespace TControlsLib
         /// </summary>
         [DispId(-4)]
         [return: MarshalAs(UnmanagedType.CustomMarshaler, MarshalType="System.Runtime.InteropServices.CustomMarshalers.EnumeratorToEnumVariantMarshaler, CustomMarshalers, Version=1.0.3300.0, Culture=neutral, PublicKeyToken=B03F5F7F11D50A3A")]
-        [TypeLibFunc((short)1)]
+        [TypeLibFunc(1)]
         new IEnumerator GetEnumerator();
 
         [DispId(2)]
@@ -155,13 +155,13 @@ namespace TControlsLib
 
     /// <summary>
     /// For a ComImport class the Guid is the CLSID, so new ObjectsClass() creates the COM object.
-    /// TypeLibType 2 marks it creatable. ClassInterface 0 generates no class interface, so only the
+    /// TypeLibType 2 marks it creatable. ClassInterface None generates no class interface, so only the
     /// listed interfaces reach the object.
     /// </summary>
     [ComImport]
     [Guid("07745969-1047-11D4-918B-00C04F685342")]
-    [ClassInterface((short)0)]
-    [TypeLibType((short)2)]
+    [ClassInterface(ClassInterfaceType.None)]
+    [TypeLibType(2)]
     public class ObjectsClass : IObjects, Objects, IEnumerable
     {
         /// <summary>
@@ -171,7 +171,7 @@ namespace TControlsLib
         /// </summary>
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(-4)]
-        [TypeLibFunc((short)1)]
+        [TypeLibFunc(1)]
         [return: MarshalAs(UnmanagedType.CustomMarshaler, MarshalType="System.Runtime.InteropServices.CustomMarshalers.EnumeratorToEnumVariantMarshaler, CustomMarshalers, Version=1.0.3300.0, Culture=neutral, PublicKeyToken=B03F5F7F11D50A3A")]
         public virtual extern IEnumerator GetEnumerator();
 
@@ -190,7 +190,7 @@ namespace TControlsLib
     /// ("DE-DE", "FR"), a code page is the culture's ANSI code page, and the primary and sub-language
     /// are the low 10 and the next 6 bits of the LCID. Members keep ILcidConverter's signatures and DispIds.
     /// </summary>
-    [ClassInterface((short)0)]
+    [ClassInterface(ClassInterfaceType.None)]
     [Guid("3828F1F8-E56C-11D3-916C-00C04F685342")]
     public class LcidConverterClass : ILcidConverter, LcidConverter
     {
@@ -287,13 +287,13 @@ namespace TControlsLib
     /// Add takes a Language interface, unlike IObjects.Add, which takes a raw IUnknown.
     /// </summary>
     [ComImport]
-    [ClassInterface((short)0)]
+    [ClassInterface(ClassInterfaceType.None)]
     [Guid("0BAB5A6E-E384-11D3-916B-00C04F685342")]
     public class LanguagesClass : ILanguages, Languages, IEnumerable
     {
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(-4)]
-        [TypeLibFunc((short)1)]
+        [TypeLibFunc(1)]
         [return: MarshalAs(UnmanagedType.CustomMarshaler, MarshalType="System.Runtime.InteropServices.CustomMarshalers.EnumeratorToEnumVariantMarshaler, CustomMarshalers, Version=1.0.3300.0, Culture=neutral, PublicKeyToken=B03F5F7F11D50A3A")]
         public virtual extern IEnumerator GetEnumerator();
 
@@ -307,8 +307,8 @@ namespace TControlsLib
     }
 
     [ComImport]
-    [ClassInterface((short)0)]
-    [TypeLibType((short)2)]
+    [ClassInterface(ClassInterfaceType.None)]
+    [TypeLibType(2)]
     [Guid("F89EC003-E2ED-11D3-916B-00C04F685342")]
     [ComSourceInterfaces("TControlsLib._ILangComboEvents\0\0")]
     public partial class LangComboClass : ILangCombo, LangCombo, _ILangComboEvents_Event
@@ -356,24 +356,24 @@ namespace TControlsLib
     }
 
     [ComImport]
-    [ClassInterface((short)0)]
+    [ClassInterface(ClassInterfaceType.None)]
     [Guid("453A57C1-1B4E-11D4-948E-00C04F68533C")]
-    [TypeLibType((short)2)]
+    [TypeLibType(2)]
     public class LocTextClass : ILocText, LocText
     {
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(1)]
         [return: MarshalAs(UnmanagedType.BStr)]
-        public virtual extern string Text([In, Optional, DefaultParameterValue((int)0)] int Lcid, [In, Optional, DefaultParameterValue((int)0)] int SubIndex);
+        public virtual extern string Text([In, Optional, DefaultParameterValue(0)] int Lcid, [In, Optional, DefaultParameterValue(0)] int SubIndex);
 
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(3)]
-        public virtual extern void Add([In, MarshalAs(UnmanagedType.BStr)] string Text, [In] int Lcid, [In, Optional, DefaultParameterValue((int)0)] int SubIndex);
+        public virtual extern void Add([In, MarshalAs(UnmanagedType.BStr)] string Text, [In] int Lcid, [In, Optional, DefaultParameterValue(0)] int SubIndex);
 
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(4)]
         [return: MarshalAs(UnmanagedType.BStr)]
-        public virtual extern string BestMatchingText([In] int Lcid, [In, Optional, DefaultParameterValue((int)0)] int SubIndex);
+        public virtual extern string BestMatchingText([In] int Lcid, [In, Optional, DefaultParameterValue(0)] int SubIndex);
 
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(8)]
@@ -391,8 +391,8 @@ namespace TControlsLib
     /// object supports.
     /// </summary>
     [ComImport]
-    [ClassInterface((short)0)]
-    [TypeLibType((short)2)]
+    [ClassInterface(ClassInterfaceType.None)]
+    [TypeLibType(2)]
     [Guid("07745963-1047-11D4-918B-00C04F685342")]
     public class PropPageDialogClass : IPropPageDialog, PropPageDialog
     {
@@ -406,13 +406,13 @@ namespace TControlsLib
     /// </summary>
     [ComImport]
     [Guid("07745961-1047-11D4-918B-00C04F685342")]
-    [TypeLibType((short)2)]
-    [ClassInterface((short)0)]
+    [TypeLibType(2)]
+    [ClassInterface(ClassInterfaceType.None)]
     public class PropPagesClass : IPropPages, PropPages, IEnumerable
     {
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(-4)]
-        [TypeLibFunc((short)1)]
+        [TypeLibFunc(1)]
         [return: MarshalAs(UnmanagedType.CustomMarshaler, MarshalType="System.Runtime.InteropServices.CustomMarshalers.EnumeratorToEnumVariantMarshaler, CustomMarshalers, Version=1.0.3300.0, Culture=neutral, PublicKeyToken=B03F5F7F11D50A3A")]
         public virtual extern IEnumerator GetEnumerator();
 
@@ -441,7 +441,7 @@ namespace TControlsLib
     /// Here the DispIds, not the member order, must match the control's type library.
     /// </summary>
     [ComImport]
-    [TypeLibType((short)0x1000)]
+    [TypeLibType(0x1000)]
     [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     [Guid("D0D15D2E-EA2C-11D3-9483-00C04F68533C")]
     public interface _IHtmlListEvents
@@ -466,7 +466,7 @@ namespace TControlsLib
     }
 
     [ComImport]
-    [TypeLibType((short)0x1000)]
+    [TypeLibType(0x1000)]
     [Guid("F89EC004-E2ED-11D3-916B-00C04F685342")]
     [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface _ILangComboEvents
@@ -486,8 +486,8 @@ namespace TControlsLib
 		/// <summary>
 		/// Values start at 1, so default(mtComboType) is 0, which names no member.
 		/// </summary>
-		mtComboTypeDropDown = (int) 1,
-        mtComboTypeList = (int) 2
+		mtComboTypeDropDown = 1,
+        mtComboTypeList = 2
     }
 
     /// <summary>
