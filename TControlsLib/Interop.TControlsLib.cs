@@ -265,7 +265,7 @@ namespace TControlsLib
             UCOMIConnectionPoint connectionPoint = null;
             // These bytes name the source interface whose connection point is requested. They must
             // match an interface the component advertises, or FindConnectionPoint fails.
-            Guid GUID = new Guid(new byte[16]
+            Guid sourceInterfaceId = new Guid(new byte[16]
             {
                 4,
                 192,
@@ -286,7 +286,7 @@ namespace TControlsLib
             });
             // Init runs only from the add methods, so this lookup always happens inside the
             // caller's lock.
-            m_ConnectionPointContainer.FindConnectionPoint(ref GUID, out connectionPoint);
+            m_ConnectionPointContainer.FindConnectionPoint(ref sourceInterfaceId, out connectionPoint);
             m_ConnectionPoint = connectionPoint;
             // A fresh list is created on every Init, so helpers from before a reset are never
             // reused.
@@ -447,7 +447,7 @@ namespace TControlsLib
             UCOMIConnectionPoint connectionPoint = null;
             // This must identify the same source interface that the ComSourceInterfaces attribute
             // on HtmlListClass lists.
-            Guid GUID = new Guid(new byte[16]
+            Guid sourceInterfaceId = new Guid(new byte[16]
             {
                 46,
                 93,
@@ -466,7 +466,7 @@ namespace TControlsLib
                 83,
                 60
             });
-            m_ConnectionPointContainer.FindConnectionPoint(ref GUID, out connectionPoint);
+            m_ConnectionPointContainer.FindConnectionPoint(ref sourceInterfaceId, out connectionPoint);
             m_ConnectionPoint = connectionPoint;
             m_aEventSinkHelpers = new ArrayList();
         }
