@@ -144,10 +144,10 @@ namespace Drarovex.MultiTerm.Conversion.Plugins.Mt5
 
 			spForm.ShowDialog();
 
-			FileInfo ctsFileInfo = new FileInfo(txtFileName);
+			FileInfo outputFileInfo = new FileInfo(txtFileName);
 			// The tool's exit code is not read. Output that is missing or no longer than 50 bytes
 			// is the only failure signal.
-			if (!ctsFileInfo.Exists || ctsFileInfo.Length <= 50)
+			if (!outputFileInfo.Exists || outputFileInfo.Length <= 50)
 				throw new Exception("Evaluation failed.");
 		}
 		
@@ -174,9 +174,9 @@ namespace Drarovex.MultiTerm.Conversion.Plugins.Mt5
 				// The delay grows with progress: (Percentage/10 + 1) seconds, so 1 s per step
 				// below 10 %, 6 s per step at 50 %. The bar never passes 90 until the process
 				// exits.
-				int vvv = spForm.Percentage/10;
-				vvv++;
-				Thread.Sleep(1000*vvv);
+				int delaySeconds = spForm.Percentage/10;
+				delaySeconds++;
+				Thread.Sleep(1000*delaySeconds);
 				if (spForm.Percentage < 90)
 				{
 					spForm.Percentage += 1;
@@ -675,7 +675,7 @@ namespace Drarovex.MultiTerm.Conversion.Plugins.Mt5
 			xmlSystem.InnerText = tagValue;
 
 			// Keep this tag for later.
-			string l2 = entryReader.ReadLine();
+			string descripLine = entryReader.ReadLine();
 
 			line = entryReader.ReadLine();
 			
@@ -692,7 +692,7 @@ namespace Drarovex.MultiTerm.Conversion.Plugins.Mt5
 
 			// The held line is appended last, so the entry reads system, concept, origination,
 			// modification, then this descripGrp.
-			AppendDescripGrp(xmlRoot, l2, false);
+			AppendDescripGrp(xmlRoot, descripLine, false);
 		}
 
 		/// <summary>
