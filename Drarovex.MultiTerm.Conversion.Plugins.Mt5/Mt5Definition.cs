@@ -109,7 +109,7 @@ namespace Drarovex.MultiTerm.Conversion.Plugins.Mt5
 			{
 				indexDataHelper = new DataHelper();
 				index.Save( indexDataHelper );
-				indexesDataHelper.SetProperty( (string) null, indexDataHelper );
+				indexesDataHelper.SetProperty( null, indexDataHelper );
 			}
 
 			dataHelper.SetProperty( "indexes", indexesDataHelper );
@@ -234,7 +234,7 @@ namespace Drarovex.MultiTerm.Conversion.Plugins.Mt5
 				// Needs field.Fields to be non-null; LoadFields and the definition page both give
 				// every field a collection.
 				SaveFields( fieldDataHelper, field.Fields );
-				fieldsDataHelper.SetProperty( (string) null, fieldDataHelper );
+				fieldsDataHelper.SetProperty( null, fieldDataHelper );
 			}
 
 			dataHelper.SetProperty( "fields", fieldsDataHelper );
@@ -270,7 +270,7 @@ namespace Drarovex.MultiTerm.Conversion.Plugins.Mt5
 			{
 				fieldDataHelper = new DataHelper();
 				field.Save( fieldDataHelper );
-				fieldsDataHelper.SetProperty( (string) null, fieldDataHelper );
+				fieldsDataHelper.SetProperty( null, fieldDataHelper );
 			}
 
 			dataHelper.SetProperty( "historyFields", fieldsDataHelper );

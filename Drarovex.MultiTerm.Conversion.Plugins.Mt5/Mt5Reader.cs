@@ -622,7 +622,7 @@ namespace Drarovex.MultiTerm.Conversion.Plugins.Mt5
 					{
 						if (parent.Definition.KeepHistory)
 						{
-							AppendHistoryInfo(xmlCurrentParent, line, historyField as Drarovex.MultiTerm.Builders.TermbaseDefinition.HistoryField);
+							AppendHistoryInfo(xmlCurrentParent, line, historyField);
 						}
 					}
 				}

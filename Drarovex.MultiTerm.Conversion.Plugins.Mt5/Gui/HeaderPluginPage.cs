@@ -401,7 +401,7 @@ namespace Drarovex.MultiTerm.Conversion.Plugins.Mt5.Gui
 			
 			TControlsLib.ILcidConverter lcidConverter = new TControlsLib.LcidConverterClass();
 				
-			foreach( TControlsLib.Language l in (TControlsLib.ILanguages) axLangCombo1.Languages )
+			foreach( TControlsLib.Language l in axLangCombo1.Languages )
 			{
 				localeCombo.Items.Add( l.DisplayName );
 
