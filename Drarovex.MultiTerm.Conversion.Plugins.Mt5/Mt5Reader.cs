@@ -74,9 +74,7 @@ namespace Drarovex.MultiTerm.Conversion.Plugins.Mt5
 
 		public XmlDocument GetFields()
 		{
-			XmlDocument xmlDoc = ReadXmlFile("<fieldGrp>", "</fieldGrp>");
-
-			return xmlDoc;
+			return ReadXmlFile("<fieldGrp>", "</fieldGrp>");
 		}
 
 		public XmlDocument ReadEntry(bool manual)
