@@ -435,11 +435,11 @@ namespace Drarovex.MultiTerm.Conversion.Plugins.Mt5
 				{
 					// The item after an attrField decides its kind: a picklist whose value is CrU,
 					// CrD, ChU or ChD makes a history field, anything else makes a combo field.
-					XmlElement xmlChild2 = (XmlElement)nlItem[i+1];
-					string attribute2 = xmlChild2.GetAttribute( "name" );
-					string sHistoryType = xmlChild2.GetAttribute( "value" );
+					XmlElement xmlNextChild = (XmlElement)nlItem[i+1];
+					string nextAttribute = xmlNextChild.GetAttribute( "name" );
+					string sHistoryType = xmlNextChild.GetAttribute( "value" );
 
-					if ( attribute2 == "picklist" && ( sHistoryType == "CrU" || sHistoryType == "CrD" || sHistoryType == "ChU" || sHistoryType == "ChD" ) )
+					if ( nextAttribute == "picklist" && ( sHistoryType == "CrU" || sHistoryType == "CrD" || sHistoryType == "ChU" || sHistoryType == "ChD" ) )
 					{
 						HistoryField historyField = new HistoryField();
 						historyField.Label = xmlChild.GetAttribute( "value" );
