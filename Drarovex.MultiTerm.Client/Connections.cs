@@ -19,7 +19,7 @@ namespace Drarovex.MultiTerm.Client
 
 		public IEnumerator GetEnumerator()
 		{
-			return (IEnumerator)items.GetEnumerator();
+			return items.GetEnumerator();
 		}
 
 		#region Public properties

@@ -75,14 +75,14 @@ namespace Drarovex.MultiTerm.Client
 		#region Private methods
 		private void Init(XmlElement xmlField, XmlElement xmlFieldDef, Level level) 
 		{
-			label = ((XmlElement)xmlField["TextChild"]).InnerText;
+			label = xmlField["TextChild"].InnerText;
 			// Only the text "1" counts as true. Any other text, including empty, is false.
-			isMandatory = ((XmlElement)xmlField["Mandatory"]).InnerText == "1" ? true : false;
-			isMultiple = ((XmlElement)xmlField["Multiply"]).InnerText == "1" ? true : false;
+			isMandatory = xmlField["Mandatory"].InnerText == "1" ? true : false;
+			isMultiple = xmlField["Multiply"].InnerText == "1" ? true : false;
 			this.level = level;
 
-			XmlElement structure = (XmlElement)xmlFieldDef["Structure"];
-			type = DataTypes.GetFieldTypeFromString(((XmlElement)structure["Type"]).InnerText);
+			XmlElement structure = xmlFieldDef["Structure"];
+			type = DataTypes.GetFieldTypeFromString(structure["Type"].InnerText);
 			XmlNodeList xmlPicklistValues = structure.SelectNodes("PicklistValue");
 			// Picklist values exist only for picklist fields. Other types get null.
 			picklistValues = (type != FieldTypes.Picklist) ? null : new PicklistValues(xmlPicklistValues);

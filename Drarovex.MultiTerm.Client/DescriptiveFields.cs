@@ -71,7 +71,7 @@ namespace Drarovex.MultiTerm.Client
 			for (int i = 0; i < xmlFields.Count; i++) 
 			{
 				XmlElement xmlField = (XmlElement)xmlFields[i];
-				string text= ((XmlElement)xmlField["TextChild"]).InnerText;
+				string text= xmlField["TextChild"].InnerText;
 				// Takes the first definition whose TextChild equals the field's text. If none
 				// matches, DescriptiveField receives null.
 				XmlElement xmlFieldDef = (XmlElement)xmlFieldDefs.SelectSingleNode("Node[TextChild/text() = " + XmlUtility.XPathLiteral(text) + "]");

@@ -43,9 +43,9 @@ namespace Drarovex.MultiTerm.Client
 		private void Init(XmlElement xmlEntryClass) 
 		{
 			id = int.Parse(xmlEntryClass.GetAttribute("id"));
-			name = ((XmlElement)xmlEntryClass["name"]).InnerText;
-			bool read = ((XmlElement)xmlEntryClass["read"]).InnerText == "1" ? true : false;
-			bool write = ((XmlElement)xmlEntryClass["write"]).InnerText == "1" ? true : false;
+			name = xmlEntryClass["name"].InnerText;
+			bool read = xmlEntryClass["read"].InnerText == "1" ? true : false;
+			bool write = xmlEntryClass["write"].InnerText == "1" ? true : false;
 			permission = DataTypes.GetPermissionType(read, write);
 		}
 		#endregion Private methods

@@ -29,7 +29,7 @@ namespace Drarovex.MultiTerm.Client
 			for (int i=0; i<nodeList.Count; i++)
 			{
 				XmlElement hit = (XmlElement) nodeList[i];
-				XmlElement score = (XmlElement) hit["score"];
+				XmlElement score = hit["score"];
 				// A missing score element gives score 0. The concept and term elements are
 				// required, and a missing one throws NullReferenceException.
 				hits.Add(new HitTerm(hit["concept"].InnerText, hit["term"].InnerText, score != null ? System.Int32.Parse(hit["score"].InnerText) : 0, termbase));

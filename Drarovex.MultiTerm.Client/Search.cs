@@ -237,7 +237,7 @@ namespace Drarovex.MultiTerm.Client
 		/// </summary>
 		private byte GetPercentage(int current, int total)
 		{
-			double val = (double) (current+1)/(double) total * (double) 100;
+			double val = (double) (current+1)/total * 100;
 			return (byte) val;
 		}
 

@@ -100,7 +100,7 @@ namespace Drarovex.MultiTerm.Client
 			XmlDocument xmlIMContent = inputModelDefinition.Content;
 			// The input model must hold an EmptyEntry element with at least one child, whose first
 			// child becomes the new document root. Otherwise NullReferenceException is thrown.
-			entry.LoadXml(((XmlElement) xmlIMContent.DocumentElement).SelectSingleNode("EmptyEntry").FirstChild.OuterXml);
+			entry.LoadXml(xmlIMContent.DocumentElement.SelectSingleNode("EmptyEntry").FirstChild.OuterXml);
 			return entry;
 
 		}

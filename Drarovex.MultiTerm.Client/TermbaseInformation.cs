@@ -57,9 +57,9 @@ namespace Drarovex.MultiTerm.Client
 			
 			// The statistics root must contain description, termbaseSize and creationDate
 			// elements; a missing one throws NullReferenceException.
-			description = ((XmlElement) xmlStatistics.DocumentElement)["description"].InnerText;
-			size = ((XmlElement) xmlStatistics.DocumentElement)["termbaseSize"].InnerText;
-			creationDate = ((XmlElement) xmlStatistics.DocumentElement)["creationDate"].InnerText;
+			description = xmlStatistics.DocumentElement["description"].InnerText;
+			size = xmlStatistics.DocumentElement["termbaseSize"].InnerText;
+			creationDate = xmlStatistics.DocumentElement["creationDate"].InnerText;
 		}
 
 	}

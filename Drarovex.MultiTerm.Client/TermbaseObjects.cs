@@ -210,8 +210,8 @@ namespace Drarovex.MultiTerm.Client
 			// The name and description elements must already exist under the root. Otherwise the
 			// element lookup returns null and setting InnerText throws.
 			int user = TermbaseConnector.ConnectedUser;
-			((XmlElement)xmlObject.DocumentElement["name"]).InnerText = name;
-			((XmlElement)xmlObject.DocumentElement["description"]).InnerText = description;
+			xmlObject.DocumentElement["name"].InnerText = name;
+			xmlObject.DocumentElement["description"].InnerText = description;
 
 			// Add object to catalog.
 			int objectId;
@@ -224,7 +224,7 @@ namespace Drarovex.MultiTerm.Client
 				throw new TermbaseObjectException(e, name, description, xmlObject);
 			}
 			
-			CatalogServerConnector.PutObjectXMLRepresentation(user, objectId, ((XmlElement)xmlObject.DocumentElement["Output"]).OuterXml);
+			CatalogServerConnector.PutObjectXMLRepresentation(user, objectId, xmlObject.DocumentElement["Output"].OuterXml);
 
 			// Re-reads the catalog so the returned wrapper refers to the newly stored object,
 			// looked up by name.
