@@ -93,12 +93,9 @@ namespace Drarovex.MultiTerm.Client
 			if (!filterDefinition.CheckObjectType(TermbaseObjectTypes.Filter))
 				throw new Exception(General.GetStringFromResource(Application.sErrorResourceId, "ErrorEntryApplyObject"));
 
-			bool match;
 			// The filter is identified by its catalog object id and matched with the current
 			// source and target index labels.
-			match = this.termbase.TermbaseConnector.ConceptFilterMatch(this.content.InnerXml, filterDefinition.CatalogObject.ID, this.termbase.SourceIndex.Label, this.termbase.TargetIndex.Label);
-
-			return match;
+			return this.termbase.TermbaseConnector.ConceptFilterMatch(this.content.InnerXml, filterDefinition.CatalogObject.ID, this.termbase.SourceIndex.Label, this.termbase.TargetIndex.Label);
 		}
 
 		public void Update()

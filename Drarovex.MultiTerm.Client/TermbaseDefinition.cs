@@ -132,8 +132,7 @@ namespace Drarovex.MultiTerm.Client
 			XmlDocument xmlDefinition = new XmlDocument();
 			ICatalog catalog = new MTCatalogClass();
 			catalog.Init(this.termbase.TermbaseConnector);
-			string definition = catalog.GetTBDefinition();
-			xmlDefinition.LoadXml(definition);
+			xmlDefinition.LoadXml(catalog.GetTBDefinition());
 
 			// The tree is walked level by level: each InitLevel call returns its level's
 			// container, which becomes the parent for the next call. Level 2 must therefore sit
@@ -149,8 +148,7 @@ namespace Drarovex.MultiTerm.Client
 		private void InitIndexes()
 		{
 			XmlDocument xmlIndexes = new XmlDocument();
-			string indexes = this.termbase.TermbaseConnector.GetLanguages();
-			xmlIndexes.LoadXml(indexes);
+			xmlIndexes.LoadXml(this.termbase.TermbaseConnector.GetLanguages());
 			this.indexes = new TermbaseIndexes(this.termbase, xmlIndexes);	
 
 			//set default indexes
@@ -204,9 +202,8 @@ namespace Drarovex.MultiTerm.Client
 
 		private void InitEntryClasses()
 		{
-			string entryClasses = this.termbase.TermbaseConnector.GetEntryClassesUnknown();
 			XmlDocument xmlEntryClasses = new XmlDocument();
-			xmlEntryClasses.LoadXml(entryClasses);
+			xmlEntryClasses.LoadXml(this.termbase.TermbaseConnector.GetEntryClassesUnknown());
 			
 			// When the returned element is empty, entryClasses stays null, so EntryClasses can
 			// return null.
