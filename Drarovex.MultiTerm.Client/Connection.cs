@@ -162,10 +162,10 @@ namespace Drarovex.MultiTerm.Client
 			}
 		}
 
-		private void ManageLocalLocation(ref string regValue) 
+		private void ManageLocalLocation(ref string location) 
 		{
 			
-			regValue = System.Environment.MachineName;
+			location = System.Environment.MachineName;
 		}
 
 		private void ManageRemoteLocation(ref string regValue) 

@@ -211,9 +211,9 @@ namespace Drarovex.MultiTerm.Client
 				// termbase.
 				if (catalogConnector == null)
 				{ 
-					ITermbaseConnector tcon = TermbaseConnector;
+					ITermbaseConnector termbaseConnector = TermbaseConnector;
 					catalogConnector = new Drarovex.Interop.MtCatalog.MTCatalogClass();
-					catalogConnector.Init(tcon);
+					catalogConnector.Init(termbaseConnector);
 				}
 				return catalogConnector;
 			}
@@ -251,9 +251,9 @@ namespace Drarovex.MultiTerm.Client
 				definition = new TermbaseDefinition(this);
 
 				int entryClassIndex = 0;
-				string dummy = termbaseConnector.GetDefaultEntryClass(ref entryClassIndex);
+				string defaultEntryClassName = termbaseConnector.GetDefaultEntryClass(ref entryClassIndex);
 				// A non-empty name means entryClassIndex indexes a real entry class.
-				if (dummy != "")
+				if (defaultEntryClassName != "")
 					defaultEntryClass = definition.EntryClasses[entryClassIndex];
 
 				sourceIndex = definition.Indexes[0];
