@@ -58,12 +58,12 @@ namespace Drarovex.MultiTerm.Conversion.Plugins.SpreadSheet
 				//This is an index;
 				else
 				{
-					Index		i		= new Index((Index)o);
+					Index		index	= new Index((Index)o);
 					// The stored locale is used as a key into Locales; a locale with no entry
 					// there becomes null.
-					i.Locale			= (string)locales[i.Locale];
-					if(CheckDuplicateIndexes(headers,i, parent.DefinitionBuilder)==1)
-					parent.DefinitionBuilder.Indexes.Add(i);
+					index.Locale		= (string)locales[index.Locale];
+					if(CheckDuplicateIndexes(headers,index, parent.DefinitionBuilder)==1)
+					parent.DefinitionBuilder.Indexes.Add(index);
 				}
 			}
 			// The definition is only creatable when at least one index exists.

@@ -165,10 +165,10 @@ namespace Drarovex.MultiTerm.Conversion.Plugins.SpreadSheet
 				// Only the first term of each index receives the cell value, matching the single
 				// Term node built in DefinitionTreeFromFile.
 				Term term = index.Terms[0];
-				int index2 = headerFields.IndexOf(index.Label);
+				int column = headerFields.IndexOf(index.Label);
 				// A short row leaves trailing columns empty. With 5 headers and a 3-value row,
 				// column index 4 gets "".
-				term.Value = (index2 >= values.Length) ? "" : values[index2];
+				term.Value = (column >= values.Length) ? "" : values[column];
 				SetFieldValues(index.Fields, values);
 				SetFieldValues(term.Fields, values);
 			}
@@ -214,21 +214,21 @@ namespace Drarovex.MultiTerm.Conversion.Plugins.SpreadSheet
 		/// <summary>
 		/// Recurses into nested fields. A null collection is skipped.
 		/// </summary>
-		private void SetFieldValues(TermbaseDefinition.DescriptiveFields entryFields, string[] fields)
+		private void SetFieldValues(TermbaseDefinition.DescriptiveFields fields, string[] values)
 		{
-			if (entryFields != null)
+			if (fields != null)
 			{
-				foreach (DescriptiveField obj in entryFields)
+				foreach (DescriptiveField field in fields)
 				{
-					int index = headerFields.IndexOf(obj.Label);
-					obj.Value = (index >= fields.Length) ? "" : fields[index];
+					int column = headerFields.IndexOf(field.Label);
+					field.Value = (column >= values.Length) ? "" : values[column];
 					// Each value met in the data is added to the picklist, so every imported value
 					// is a valid choice.
-					if (obj.Type == FieldTypes.Picklist && !obj.PicklistValues.Contains(obj.Value))
+					if (field.Type == FieldTypes.Picklist && !field.PicklistValues.Contains(field.Value))
 					{
-						obj.PicklistValues.Add(obj.Value);
+						field.PicklistValues.Add(field.Value);
 					}
-					SetFieldValues(obj.Fields, fields);
+					SetFieldValues(field.Fields, values);
 				}
 			}
 		}
