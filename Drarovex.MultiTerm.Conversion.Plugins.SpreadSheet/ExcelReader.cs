@@ -15,7 +15,7 @@ namespace Drarovex.MultiTerm.Conversion.Plugins.SpreadSheet
 	public class ExcelReader : ISpreadSheetReader
 	{
 		private Workbook workbook;
-		private Excel.Range reader;
+		private Excel.Range usedRange;
 		private string fileName;
 		private int rowIndex;
 		private int columnCount;
@@ -42,7 +42,7 @@ namespace Drarovex.MultiTerm.Conversion.Plugins.SpreadSheet
 			// The workbook is closed without saving. Each COM reference is released so the
 			// application instance is not kept alive.
 			workbook.Close(false, Missing.Value, Missing.Value);
-			if (Marshal.IsComObject(reader)) Marshal.ReleaseComObject(reader);
+			if (Marshal.IsComObject(usedRange)) Marshal.ReleaseComObject(usedRange);
 			if (Marshal.IsComObject(workbook)) Marshal.ReleaseComObject(workbook);
 			// Release, otherwise the next call of our own function will have troubles...
 			if (Marshal.IsComObject(excelApp)) Marshal.ReleaseComObject(excelApp);
@@ -86,46 +86,46 @@ namespace Drarovex.MultiTerm.Conversion.Plugins.SpreadSheet
 		public string[] GetNextLine()
 		{
 			//end of file
-			Excel.Range wk = reader.Rows;			
-			int count = wk.Count;
-			if (Marshal.IsComObject(wk)) Marshal.ReleaseComObject(wk);			
+			Excel.Range range = usedRange.Rows;			
+			int count = range.Count;
+			if (Marshal.IsComObject(range)) Marshal.ReleaseComObject(range);			
 			// rowIndex is 1-based within the used range, so it passes the last row at count+1.
 			if (rowIndex == count+1 ) 
 				return null;
 			
 			// distinguish between calling by ConversionPlugin or from GUI
 			// GUI calls GetHeaderFields, whcih sets columnCount in order to loop over all fields even if there are empty (leaving out last ones)
-			wk = reader.Columns;
-			ArrayList tmp = new ArrayList();
+			range = usedRange.Columns;
+			ArrayList values = new ArrayList();
 			
-			int wkColumnCount = columnCount != -1 ? columnCount : wk.Count;
-			if (Marshal.IsComObject(wk)) Marshal.ReleaseComObject(wk);
+			int rangeColumnCount = columnCount != -1 ? columnCount : range.Count;
+			if (Marshal.IsComObject(range)) Marshal.ReleaseComObject(range);
 			
 			
-			for (int i = 1 ; i <= wkColumnCount ; i++) 
+			for (int i = 1 ; i <= rangeColumnCount ; i++) 
 			{
-				Excel.Range cells = reader.Cells;
+				Excel.Range cells = usedRange.Cells;
 				// Cell indexes are relative to the used range: if the data starts at C3, [1,1] is
 				// C3.
-				Excel.Range col = (Excel.Range)cells[rowIndex, i];
+				Excel.Range cell = (Excel.Range)cells[rowIndex, i];
 				string term = null;
 
-				if (col.Value2 != null)
-					term = col.Value2.ToString(); 
+				if (cell.Value2 != null)
+					term = cell.Value2.ToString(); 
 				else
 					term = "" ; 
-				if (Marshal.IsComObject(col)) Marshal.ReleaseComObject(col);
+				if (Marshal.IsComObject(cell)) Marshal.ReleaseComObject(cell);
 				if (Marshal.IsComObject(cells)) Marshal.ReleaseComObject(cells);
 				
 				// if no header info is available (value2 not initialised) break. 
 				if (columnCount == -1 && term == "")
 					break;
 				
-				tmp.Add(term);
+				values.Add(term);
 			}
 			rowIndex++;
 			// can only return string[] if not dimensified...(ArrayList does not...)
-			return (string[])tmp.ToArray(typeof(string));
+			return (string[])values.ToArray(typeof(string));
 		}
 
 		/// <summary>
@@ -153,7 +153,7 @@ namespace Drarovex.MultiTerm.Conversion.Plugins.SpreadSheet
 			get
 			{
 				// After 50 of 200 rows, rowIndex is 51 and this gives 25.
-				Excel.Range rows = reader.Rows;
+				Excel.Range rows = usedRange.Rows;
 				int count = rows.Count;
 				if (Marshal.IsComObject(rows)) Marshal.ReleaseComObject(rows);
 				return (int)((double)(rowIndex-1)*100/count);
@@ -196,14 +196,14 @@ namespace Drarovex.MultiTerm.Conversion.Plugins.SpreadSheet
 				Sheets sheets = workbook.Worksheets;
 				// Only the first worksheet is read.
 				Excel.Worksheet wks = (Excel.Worksheet)sheets[1];
-				reader = wks.UsedRange;
+				usedRange = wks.UsedRange;
 				if (Marshal.IsComObject(wks)) Marshal.ReleaseComObject(wks);
 				if (Marshal.IsComObject(sheets)) Marshal.ReleaseComObject(sheets);
 			}
 			catch (Exception ) 
 			{}
 			
-			if (reader == null) 
+			if (usedRange == null) 
 			{
 				// exception caught - could not get an instance
 				throw new Exception("Excel can not be started.");
