@@ -219,10 +219,8 @@ namespace Drarovex.MultiTerm.Conversion.Plugins.SpreadSheet
 
 		private int GetVersion (Excel.Application application)
 		{
-			int versionNumberOfExcel=0;
 			// The fraction is truncated: "9.0" gives 9.
-			versionNumberOfExcel=(int)float.Parse(application.Version);
-			return versionNumberOfExcel;
+			return (int)float.Parse(application.Version);
 		}
            
 
