@@ -26,7 +26,7 @@ namespace Drarovex.MultiTerm.Conversion.Wizard
 		public override void Init()
 		{
 			base.Init();
-			Style = 5;									
+			Style = WizardPageStyles.Welcome;									
 			Bitmap bitmap = General.GetBitmapFromResource(@"Drarovex.MultiTerm.Conversion.Api.Resource.key_visual.BMP");
 			SideImage = bitmap;			
 		}
