@@ -386,7 +386,7 @@ namespace Drarovex.MultiTerm.Conversion.Wizard
 
 			// The interface is found by its full name. Plugins without it leave pages null, and
 			// null is passed on.
-			if (((System.Object)plugin).GetType().GetInterface("Drarovex.MultiTerm.Wizard.IWizardPagesHost") != null)
+			if (plugin.GetType().GetInterface("Drarovex.MultiTerm.Wizard.IWizardPagesHost") != null)
 			{
 				IWizardPagesHost host = (IWizardPagesHost)plugin;
 				pages = host.Pages;
@@ -546,13 +546,13 @@ namespace Drarovex.MultiTerm.Conversion.Wizard
 
 		private bool IsMtiXToOtherPlugin(IPlugin plugin)
 		{
-			return ((System.Object)plugin).GetType().GetInterface(
+			return plugin.GetType().GetInterface(
 				"Drarovex.MultiTerm.Plugins.IMtiXToOther") != null;
 		}
 
 		private bool IsOtherToMtiXPlugin(IPlugin plugin)
 		{
-			return ((System.Object)plugin).GetType().GetInterface(
+			return plugin.GetType().GetInterface(
 				"Drarovex.MultiTerm.Plugins.IOtherToMtiX") != null;
 		}
 
