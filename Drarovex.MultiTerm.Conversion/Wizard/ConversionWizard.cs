@@ -81,8 +81,7 @@ namespace Drarovex.MultiTerm.Conversion.Wizard
 			// Writes only when the user asked for the session to be saved.
 			if (definition.SaveSession == true)
 			{
-				XmlDocument dataDoc = new XmlDocument();
-				dataDoc = definition.Content;
+				XmlDocument dataDoc = definition.Content;
 				dataDoc.Save(definition.SessionFileName);
 			}
 		}

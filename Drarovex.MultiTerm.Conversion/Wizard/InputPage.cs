@@ -108,10 +108,6 @@ namespace Drarovex.MultiTerm.Conversion.Wizard
 
 		public override bool OnBack()
 		{
-			ConversionWizard controller =(ConversionWizard) WizardController;
-
-			IConversionPlugin prevPlugin =controller.Definition.ConversionPlugin;
-
 			return base.OnBack();
 		}
 
@@ -294,8 +290,6 @@ namespace Drarovex.MultiTerm.Conversion.Wizard
 
 		private void outputBrowseButton_Click(object sender, System.EventArgs e)
 		{
-			ConversionWizard controller =(ConversionWizard) WizardController;
-
 			SaveFileDialog dialog = new SaveFileDialog();
 			dialog.Filter = Localization.GetString("mtixOutputFilter");
 
@@ -305,8 +299,6 @@ namespace Drarovex.MultiTerm.Conversion.Wizard
 
 		private void definitionBrowse_Click(object sender, System.EventArgs e)
 		{
-			ConversionWizard controller =(ConversionWizard) WizardController;
-
 			SaveFileDialog dialog = new SaveFileDialog();
 			dialog.Filter = Localization.GetString("termbaseDefinitionOutputFilter");
 
@@ -316,8 +308,6 @@ namespace Drarovex.MultiTerm.Conversion.Wizard
 
 		private void logBrowseButton_Click(object sender, System.EventArgs e)
 		{
-			ConversionWizard controller =(ConversionWizard) WizardController;
-
 			SaveFileDialog dialog = new SaveFileDialog();
 			dialog.Filter = Localization.GetString("logOutputFilter");
 
