@@ -138,13 +138,13 @@ namespace Drarovex.MultiTerm.Conversion.Api
             wizard.Init();
 
             // Restored only on Cancel; any other result keeps whatever the wizard left in Content.
-            XmlDocument originalDefintion = definition.Content;
+            XmlDocument originalContent = definition.Content;
 
             DialogResult dr = wizard.ShowWizard();
 
             if ( dr == DialogResult.Cancel )
             {
-                definition.Content = originalDefintion;
+                definition.Content = originalContent;
             }
 
             wizard.Dispose();
@@ -227,12 +227,12 @@ namespace Drarovex.MultiTerm.Conversion.Api
                 plugin.ActionProgress -= new ActionProgressHandler( this.OnActionProgress );
 
                 // A null result means no definition file is written.
-                XmlDocument conversionDefinition = plugin.CreateTermbaseDefinition();
-                if ( conversionDefinition != null )
+                XmlDocument termbaseDefinition = plugin.CreateTermbaseDefinition();
+                if ( termbaseDefinition != null )
                 {
                     // Overwrites any existing file at this path.
                     StreamWriter fileStream = File.CreateText( definition.DefinitionFileName );
-                    fileStream.Write( conversionDefinition.InnerXml );
+                    fileStream.Write( termbaseDefinition.InnerXml );
                     fileStream.Close();
                 }
             }
