@@ -137,7 +137,7 @@ namespace Drarovex.MultiTerm.Conversion.Wizard
 			this.existingSettingsText.Size = new System.Drawing.Size(424, 20);
 			this.existingSettingsText.TabIndex = 13;
 			this.existingSettingsText.Text = "";
-			this.existingSettingsText.TextChanged += new System.EventHandler(this.settingsText_TextChanged);
+			this.existingSettingsText.TextChanged += new System.EventHandler(this.existingSettingsText_TextChanged);
 			// 
 			// editRadio
 			// 
@@ -212,7 +212,7 @@ namespace Drarovex.MultiTerm.Conversion.Wizard
 			this.settingsBrowseButton.Size = new System.Drawing.Size(100, 23);
 			this.settingsBrowseButton.TabIndex = 13;
 			this.settingsBrowseButton.Text = "Enregistrer sous...";
-			this.settingsBrowseButton.Click += new System.EventHandler(this.settingsBrowseButton_Click_1);
+			this.settingsBrowseButton.Click += new System.EventHandler(this.settingsBrowseButton_Click);
 			// 
 			// settingsText
 			// 
@@ -221,7 +221,7 @@ namespace Drarovex.MultiTerm.Conversion.Wizard
 			this.settingsText.Size = new System.Drawing.Size(408, 20);
 			this.settingsText.TabIndex = 12;
 			this.settingsText.Text = "";
-			this.settingsText.TextChanged += new System.EventHandler(this.settingsText_TextChanged_1);
+			this.settingsText.TextChanged += new System.EventHandler(this.settingsText_TextChanged);
 			// 
 			// saveSessionCheck
 			// 
@@ -291,7 +291,7 @@ namespace Drarovex.MultiTerm.Conversion.Wizard
 				   ||  ( editRadio.Checked && this.existingSettingsText.Text.Trim() != ""));
 		}
 
-		private void settingsText_TextChanged(object sender, System.EventArgs e)
+		private void existingSettingsText_TextChanged(object sender, System.EventArgs e)
 		{
 			EnableControls();
 		}
@@ -311,12 +311,12 @@ namespace Drarovex.MultiTerm.Conversion.Wizard
 			EnableControls();
 		}
 
-		private void settingsText_TextChanged_1(object sender, System.EventArgs e)
+		private void settingsText_TextChanged(object sender, System.EventArgs e)
 		{
 			EnableControls();
 		}
 
-		private void settingsBrowseButton_Click_1(object sender, System.EventArgs e)
+		private void settingsBrowseButton_Click(object sender, System.EventArgs e)
 		{
 			SaveFileDialog dialog = new SaveFileDialog();
 			dialog.Filter = Localization.GetString("sessionOutputFilter");
