@@ -2,9 +2,9 @@ namespace TControlsLib
 {
     using System;
 
-    // The coclass interfaces of the type library, named by the classes above but not declared with
-    // them. Each one is its I-interface under the coclass name; Language and HtmlListItem carry only
-    // the members their callers use.
+    // The coclass interfaces of the type library, named by the classes in TControlsLib.cs and
+    // Interop.TControlsLib.cs but not declared with them. Each one is its I-interface under the
+    // coclass name; Language and HtmlListItem carry only the members their callers use.
     public interface Objects : IObjects { }
     public interface Languages : ILanguages { }
     public interface LcidConverter : ILcidConverter { }

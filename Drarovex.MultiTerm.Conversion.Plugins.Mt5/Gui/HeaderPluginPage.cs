@@ -387,7 +387,7 @@ namespace Drarovex.MultiTerm.Conversion.Plugins.Mt5.Gui
 		
 
 		/// <summary>
-		/// Fills the cmbLocale combo box with language names.
+		/// Fills the given locale combo box with language names.
 		/// </summary>
 		private void FillLanguageCombo( ComboBox localeCombo, CheckBox sublangsCheck )
 		{
