@@ -266,8 +266,8 @@ namespace Drarovex.MultiTerm.Builders.TermbaseDefinition
 				string label = this.fields[field.Label].RenamedLabel;
 				string nodeText = RemoveDuplicateMarks(label);
 
-				object c = xmlParent.SelectSingleNode("Node/TextChild[text() = " + XmlUtility.XPathLiteral(nodeText) + "]");
-				if (c == null)
+				object existingNode = xmlParent.SelectSingleNode("Node/TextChild[text() = " + XmlUtility.XPathLiteral(nodeText) + "]");
+				if (existingNode == null)
 				{
 					CreateTreeNode(xmlParent, nodeText, 1, 0, 1);
 					if (field.Fields != null)
@@ -295,8 +295,8 @@ namespace Drarovex.MultiTerm.Builders.TermbaseDefinition
 		{
 			string nodeText = RemoveDuplicateMarks(index.RenamedLabel);
 
-			object c = xmlParent.SelectSingleNode("ItemText[text() = " + XmlUtility.XPathLiteral(nodeText) + "]");
-			if (c != null)
+			object existingNode = xmlParent.SelectSingleNode("ItemText[text() = " + XmlUtility.XPathLiteral(nodeText) + "]");
+			if (existingNode != null)
 				return;
 
 			// ItemLocale
@@ -330,8 +330,8 @@ namespace Drarovex.MultiTerm.Builders.TermbaseDefinition
 			string label = fields[field.Label].RenamedLabel;
 			string nodeText = RemoveDuplicateMarks(label);
 
-			object c = xmlParent.SelectSingleNode("Node/TextChild[text() = " + XmlUtility.XPathLiteral(nodeText) + "]");
-			if (c != null)
+			object existingNode = xmlParent.SelectSingleNode("Node/TextChild[text() = " + XmlUtility.XPathLiteral(nodeText) + "]");
+			if (existingNode != null)
 				return;
 
 			// <Node>
