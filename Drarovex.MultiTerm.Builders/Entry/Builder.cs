@@ -55,14 +55,14 @@ namespace Drarovex.MultiTerm.Builders.Entry
 			XmlDocument xmlOutput = new XmlDocument();
 			xmlOutput.LoadXml("<conceptGrp/>");
 
-			XmlElement xmlObjectElement = xmlOutput.DocumentElement;
-			CreateDescriptiveFields(xmlObjectElement, fields);
+			XmlElement conceptGroupElement = xmlOutput.DocumentElement;
+			CreateDescriptiveFields(conceptGroupElement, fields);
 			// Entry-level descripGrp elements are appended before any languageGrp, so they come
 			// first under conceptGrp.
-			CreateIndexes(xmlObjectElement);
+			CreateIndexes(conceptGroupElement);
 
 			// remove empty languageGrps
-			XmlNodeList languageGroupElementList = xmlObjectElement.SelectNodes("languageGrp");
+			XmlNodeList languageGroupElementList = conceptGroupElement.SelectNodes("languageGrp");
 
 			// A language group whose terms were all empty has no termGrp and is dropped, together
 			// with any index fields it held. The list is walked from its end by index, since
@@ -72,7 +72,7 @@ namespace Drarovex.MultiTerm.Builders.Entry
 				XmlElement languageGroupElement = (XmlElement)languageGroupElementList[i];
 				if (languageGroupElement.SelectNodes("termGrp").Count == 0)
 				{
-					xmlObjectElement.RemoveChild(languageGroupElement);
+					conceptGroupElement.RemoveChild(languageGroupElement);
 				}
 			}
 
