@@ -529,7 +529,7 @@ namespace Drarovex.MultiTerm.Conversion.Plugins.Mt5
 		private XmlElement CreateNewIndex( XmlElement xmlParent, Index index )
 		{
 			XmlElement newLanguageGrp = xmlParent.OwnerDocument.CreateElement( "languageGrp" );
-			XmlElement newLanguage = xmlParent.OwnerDocument.CreateElement( "language" );;
+			XmlElement newLanguage = xmlParent.OwnerDocument.CreateElement( "language" );
 			newLanguage.SetAttribute( "type", index.RenamedLabel );
 			// The locale is written in upper case.
 			newLanguage.SetAttribute( "lang", index.Locale.ToUpper() );
